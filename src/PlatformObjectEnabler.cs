@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+# pragma warning disable 0649
+
+public class PlatformObjectEnabler : MonoBehaviour
+{
+    public GameObject[] iOSObjects;
+    public GameObject[] androidObjects;
+
+    private void Awake()
+    {
+        // Applied once in Awake; later changes to the arrays have no effect.
+        foreach (var obj in iOSObjects)
+        {
+            obj.SetActive(false);
+        }
+        
+        foreach (var obj in androidObjects)
+        {
+            obj.SetActive(true);
+        }
+    }
+}
