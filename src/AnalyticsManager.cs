@@ -2,7 +2,24 @@ using GameAnalyticsSDK;
 
 public class AnalyticsManager : UnityEngine.MonoBehaviour
 {
-    public static void GameStart()
+    /// <summary>
+    /// The first manager serves every scene through DalmevanServiceLocator.Analytics; later copies
+    /// destroy themselves.
+    /// </summary>
+    private void Awake()
+    {
+        if (DalmevanServiceLocator.Analytics == null)
+        {
+            DalmevanServiceLocator.Analytics = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    public void GameStart()
     {
         DalmevanSauce.OnGameStarted();
     }
@@ -10,7 +27,7 @@ public class AnalyticsManager : UnityEngine.MonoBehaviour
     /// <summary>
     /// Every game end is sent as a win.
     /// </summary>
-    public static void GameEndWithScore(int score)
+    public void GameEnd(int score)
     {
         DalmevanSauce.OnGameFinished(true, score);
     }
@@ -61,13 +78,18 @@ public class AnalyticsManager : UnityEngine.MonoBehaviour
         GameAnalytics.NewDesignEvent(string.Format("SkinRV:{0}", index));
     }
 
-    public static void LogBuySkin(int index)
+    public void LogBuySkin(int index)
     {
         GameAnalytics.NewDesignEvent(string.Format("BuySkin:{0}", index));
     }
 
-    public static void LogSkinUsed(int index)
+    public void LogSkinUsed(int index)
     {
         GameAnalytics.NewDesignEvent(string.Format("Skin:{0}", index), 1f);
+    }
+
+    public void LogGameModePlayed(string modeId)
+    {
+        GameAnalytics.NewDesignEvent(string.Format("GameMode:{0}", modeId), 1f);
     }
 }

@@ -9,8 +9,9 @@ public class BotTimerMedium : BotHoleController
 	bool runAway; 
 	bool isOverAgressive = false;
 
-	private void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		isOverAgressive = Random.value < 0.3f;
 	}	
 

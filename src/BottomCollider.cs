@@ -6,13 +6,13 @@ public class BottomCollider : MonoBehaviour
     {
         if (col.collider.CompareTag("FallingObject"))
         {
-            FallingObject fallingObject = col.collider.GetComponent<FallingObject>();
+            FallingObjectBehaviour fallingObject = col.collider.GetComponent<FallingObjectBehaviour>();
             if (fallingObject)
             {
                 // The IsDestroyed check keeps a second collision in the same fall from destroying
                 // the object twice.
                 if(!fallingObject.IsDestroyed)
-                    fallingObject.DestroyObject();
+                    fallingObject.ForceDisableObject();
             }
         }
     }

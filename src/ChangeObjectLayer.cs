@@ -18,7 +18,7 @@ public class ChangeObjectLayer : MonoBehaviour
             FallingObject fo = other.GetComponentInParent<FallingObject>();
             if (fo && fo.SizeRequired <= CurrentSize)
             {
-                fo.SetFallable(true);
+                fo.RaiseFallingStateChanged(true);
                 other.gameObject.layer = LayerOnEnter;
             }
         }
@@ -33,7 +33,7 @@ public class ChangeObjectLayer : MonoBehaviour
             // miss; the layer check avoids repeating the switch each frame.
             if (other.gameObject.layer != LayerOnEnter && fo && fo.SizeRequired <= CurrentSize)
             {
-                fo.SetFallable(true);
+                fo.RaiseFallingStateChanged(true);
                 other.gameObject.layer = LayerOnEnter;
             }
         }
@@ -46,7 +46,7 @@ public class ChangeObjectLayer : MonoBehaviour
             FallingObject fo = other.GetComponentInParent<FallingObject>();
             if (fo)
             {
-                fo.SetFallable(false);
+                fo.RaiseFallingStateChanged(false);
             }
             // The layer is reset even without a FallingObject parent, so any tagged collider
             // leaving ends on LayerOnExit.

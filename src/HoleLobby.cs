@@ -61,10 +61,10 @@ public class HoleLobby : MonoBehaviour
         }
 
         // Locked maps can still be previewed, but Play stays disabled and LastMap is not saved.
-        if (PlayerData.Instance.IsMapUnlocked(id) || HoleLobbyManager.Instance.MapUnlock == HoleLobbyManager.UnlockType.DEFAULT)
+        if (PlayerData.Instance.IsMapUnlocked(id) || HoleLobbyManager.Instance.MapUnlock == HoleLobbyManager.MapUnlockMode.DevelopmentMode)
         {
             HoleLobbyManager.Instance.EnablePlayButton(true);
-            HoleLobbyManager.Instance.UpdateBestScores();
+            HomeManager.Instance.references.play.UpdateBestScore();
 
             PlayerData.Instance.LastMap = id;
             PlayerData.Instance.SaveData();

@@ -13,15 +13,15 @@ public class HoleLobbyHook : LobbyHook
         // so later players get their own skins.
         if (HoleLobbyManager.Instance.ForcedSkinIndex > 0)
         {
-            hole.SetPlayerSkin(HoleLobbyManager.Instance.ForcedSkinIndex);
+            hole.SetSkin(SkinManager.Instance.GetSkinWithIndex(HoleLobbyManager.Instance.ForcedSkinIndex));
             HoleLobbyManager.Instance.ForcedSkinIndex = -1;
         }
         else
         {
-            hole.SetPlayerSkin(lobby.playerSkin);
+            hole.SetSkin(SkinManager.Instance.GetSkinWithIndex(lobby.playerSkin));
         }
 
-        hole.SetPlayerName(lobby.playerName);
+        hole.SetPseudo(lobby.playerName);
         hole.SetRank(lobby.playerRank);
     }
 }

@@ -23,13 +23,13 @@ public class HoleNetworkManager : AppleLocalMultiplayerNetworkManager
         base.OnStartClient(client);
         // Starting as a client, hosts included, loads the game; stopping reloads it to reset
         // state.
-        GameManager.Instance.LoadGame();
+        BaseGameManager.Instance.GameInit();
     }
 
     public override void OnStopClient()
     {
         base.OnStopClient();
-        GameManager.Instance.ReloadGame();
+        BaseGameManager.Instance.LoadHome();
     }
 
 }

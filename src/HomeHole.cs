@@ -5,7 +5,7 @@ public class HomeHole : MonoBehaviour
 {
     public Transform skinContainer = default;
 
-    private Skin _currentSkin = null;
+    private HoleSkin _currentSkin = null;
     private SkinParameters _currentSkinParameters = default;
     private Tween _displayTween = default;
 
@@ -45,7 +45,7 @@ public class HomeHole : MonoBehaviour
     {
         // Does nothing before SetSkin or after the skin is destroyed.
         if (_currentSkin)
-            _currentSkin.PlayFX();
+            _currentSkin.StartFX();
     }
 
     public void StopSkinFX()

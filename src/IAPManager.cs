@@ -60,6 +60,7 @@ public class IAPManager : MonoBehaviour
         else
         {
             Instance = this;
+            DalmevanServiceLocator.IAP = this;
             iapDelegate = new IAPManagerDelegate(this);
             DalmevanSauce.RegisterPurchaseDelegate(iapDelegate);
             DontDestroyOnLoad(gameObject);
@@ -86,8 +87,9 @@ public class IAPManager : MonoBehaviour
 
         public void OnInitializeFailure(InitializationFailureReason reason)
         {
-            // A failed initialization turns IAP off in the lobby rather than retrying here.
-            HoleLobbyManager.Instance.DisableIAP();
+            // A failed initialization leaves IAP off (IsInitialized stays false) rather than
+            // retrying here.
+            manager._isInitialized = false;
         }
 
         public void OnPurchaseComplete(string productId)
@@ -99,7 +101,7 @@ public class IAPManager : MonoBehaviour
                 if (!DalmevanSauce.IsPremium())
                 {
                     DalmevanSauce.EnablePremium();
-                    AdManager.Instance.HideCrossPromo();
+                    DalmevanServiceLocator.Ads.HideCrossPromo();
                 }
             }
             manager.EndPurchase(productId);
@@ -110,8 +112,7 @@ public class IAPManager : MonoBehaviour
             {
                 SkinParameters parameters = SkinManager.Instance.GetSkinWithStoreID(productId);
                 SkinManager.Instance.UnlockSkinWithIAP(parameters.skinIndex);
-                AnalyticsManager.LogBuySkin(parameters.skinIndex);
-                HoleLobbyManager.Instance.skinList.UpdateSkinUnlocked();
+                HomeManager.Instance.references.skins.OnSkinPurchaseComplete(productId);
             }
 
             // The loading state is cleared only when the callback is for the button that started

@@ -14,6 +14,8 @@ public class Map : MonoBehaviour
 
     public static Map Instance = null;
 
+    public MapSpawnPoint[] spawnPoints => references.spawnPoints;
+
     private void Awake()
     {
         // The last Map to wake wins; only one map is expected loaded at a time.
@@ -36,8 +38,16 @@ public class Map : MonoBehaviour
     /// <summary>
     /// Only the yaw is set; any tilt on the map root is replaced.
     /// </summary>
-    public void SetRotation(float rot)
+    public void Rotate(float rot)
     {
         transform.rotation = Quaternion.Euler(new Vector3(0, rot, 0));
+    }
+
+    /// <summary>
+    /// The positions of one spawn point, one per hole.
+    /// </summary>
+    public Transform[] GetSpawnPoints(int index)
+    {
+        return references.spawnPoints[index].references.spawnPosition;
     }
 }

@@ -10,6 +10,11 @@ public class MapManager : MonoBehaviour {
 		set { _currentMapId = value; }
 	}
 
+	public MapParameters CurrentMap {
+		get { return GetCurrentMap(); }
+		set { _currentMapId = value.id; }
+	}
+
 	private string _guestMapId; //if we have a guest map, set this and we'll go there on the next transition
 	public string GuestMapId {
 		get { return _guestMapId; }
@@ -44,9 +49,13 @@ public class MapManager : MonoBehaviour {
 		return references.defaultMap.id;
 	}
 
-	public string GetRandomMap() {
+	public MapParameters GetRandomMap() {
 		// The int overload excludes the max, so every index can be picked.
-		return references.maps[Random.Range(0, references.maps.Length)].id;
+		return references.maps[Random.Range(0, references.maps.Length)];
+	}
+
+	public void SetLastMap(string id) {
+		_currentMapId = id;
 	}
 
 	public MapParameters GetCurrentMap() {

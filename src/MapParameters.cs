@@ -10,12 +10,12 @@ public class MapParameters : ScriptableObject
     public string id;
 
     [Scene]
-    public string scene;
+    public string gameScene;
 
     [Scene]
     public string alternateScene;
 
-    public Sprite loadingImage;
+    public Sprite loadingSprite;
 
     public string mapName;
 

@@ -38,7 +38,7 @@ public class NetworkGameManager : NetworkBehaviour
             return;
         }
 
-        if (GameManager.Instance.HasGameStarted)
+        if (BaseGameManager.Instance.HasGameStarted)
         {
             return;
         }
@@ -46,7 +46,7 @@ public class NetworkGameManager : NetworkBehaviour
         // Wait for all Player do be ready 
         bool ready = true;
         // With no holes registered, ready stays true and the game starts immediately.
-        foreach (Hole hole in GameManager.Instance.Holes)
+        foreach (Hole hole in BaseGameManager.Instance.CurrentHoles)
         {
             ready &= hole.IsReady;
         }
@@ -79,7 +79,7 @@ public class NetworkGameManager : NetworkBehaviour
         // Rotation is one of 0, 90, 180 or 270 degrees, shared by all holes.
         int yRotation = 90 * UnityEngine.Random.Range(0, 4);
         int j = 0;
-        foreach (Hole hole in GameManager.Instance.Holes)
+        foreach (Hole hole in BaseGameManager.Instance.CurrentHoles)
         {
             hole.RpcGameStart(yRotation, spawnIndex, ints[j]);
             ++j;
@@ -87,11 +87,11 @@ public class NetworkGameManager : NetworkBehaviour
         GameStart();
 
         // Spawn Bot if in Ranked / BattleRoyale
-        if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.Ranked || HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.BattleRoyale)
+        if (GameModeManager.Instance.IsModeBattleRoyale)
         {
             // Bots receive the same shuffled position list, so they can use the positions left
             // after the players.
-            GameManager.Instance.SpawnBots(yRotation, spawnIndex, ints);
+            // MAIN: the mode's GameManager spawns its bots while loading (GameInit).
         }
 
         // Set last so this runs once, even though the game start flag may lag behind.
@@ -101,7 +101,7 @@ public class NetworkGameManager : NetworkBehaviour
     public void GameStart()
     {
         // Battle Royale has no timer and ends by other means.
-        if (HoleLobbyManager.Instance.CurrentGameMode != HoleLobbyManager.GameMode.BattleRoyale)
+        if (!GameModeManager.Instance.IsModeBattleRoyale)
         {
             Timing.RunCoroutine(GameTimerCoroutine().CancelWith(gameObject), Segment.Update);
         }
@@ -109,7 +109,7 @@ public class NetworkGameManager : NetworkBehaviour
     private IEnumerator<float> GameTimerCoroutine()
     {
         _gameDuration = GAME_DURATION_IN_SECONDS;
-        if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.SpeedRun) {
+        if (GameModeManager.Instance.IsModeSpeedRun) {
             _gameDuration = GAME_DURATION_IN_SECONDS;
         }
 
@@ -121,7 +121,7 @@ public class NetworkGameManager : NetworkBehaviour
         while (_gameDuration > 0)
         {
             _gameDuration--;
-            foreach (Hole hole in GameManager.Instance.Holes)
+            foreach (Hole hole in BaseGameManager.Instance.CurrentHoles)
             {
                 hole.RpcRemainingTime(Mathf.FloorToInt(_gameDuration) + 1);
             }
@@ -129,11 +129,11 @@ public class NetworkGameManager : NetworkBehaviour
             yield return Timing.WaitForSeconds(1f);
         }
 
-        if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.SpeedRun) {
-            GameManager.Instance.EndGameSpeedRun();
+        if (GameModeManager.Instance.IsModeSpeedRun) {
+            BaseGameManager.Instance.GameEnd();
         }
         else {
-            GameManager.Instance.EndGame();
+            BaseGameManager.Instance.GameEnd();
         }
     }
 

@@ -21,6 +21,7 @@ public class PlayerData : MonoBehaviour {
 	public const string PLAYER_PREFS_UNLOCKED_MAPS = "l";
 	public const string PLAYER_PREFS_LAST_MAP = "m";
 	public const string PLAYER_PREFS_BEST_SCORE_MAPS = "d2";
+	public const string PLAYER_PREFS_CAPTURED_ANIMALS = "n";
 
 	string _pseudo = "Player";
 	int _skin = 0;
@@ -37,6 +38,13 @@ public class PlayerData : MonoBehaviour {
 	List<string> _unlockedMapArray = new List<string> ();
 	string _lastMap = string.Empty;
 	Dictionary<string,float> _bestScoreMaps = new Dictionary<string, float> ();
+	List<string> _capturedAnimals = new List<string> ();
+
+	/// <summary>
+	/// Ids of the map's animals (a falling object's first tag); the capture share is counted
+	/// against its length.
+	/// </summary>
+	public string[] animalList = new string[0];
 
 	/// <summary>
 	/// Created on first access with its data loaded, so the profile reflects saved preferences
@@ -172,6 +180,7 @@ public class PlayerData : MonoBehaviour {
 		}
 
 		_lastMap = PlayerPrefs.GetString (PLAYER_PREFS_LAST_MAP, "City");
+		_capturedAnimals = new List<string> (PlayerPrefs.GetString (PLAYER_PREFS_CAPTURED_ANIMALS, string.Empty).Split (new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
 		// With no per-map key yet, City scores are seeded from the single-mode keys; the next
 		// SaveData writes that key.
 		if (!PlayerPrefs.HasKey (PLAYER_PREFS_BEST_SCORE_MAPS)) { //Transition
@@ -226,6 +235,7 @@ public class PlayerData : MonoBehaviour {
 		PlayerPrefs.SetString (PLAYER_PREFS_UNLOCKED_MAPS, unlockedMaps);
 
 		PlayerPrefs.SetString (PLAYER_PREFS_LAST_MAP, _lastMap);
+		PlayerPrefs.SetString (PLAYER_PREFS_CAPTURED_ANIMALS, string.Join (";", _capturedAnimals.ToArray ()));
 
 		// Produces "CityTimer_120;CitySpeedRun_42.5;", with a ';' after every entry.
 		StringBuilder bestScoreMapsString = new StringBuilder ();
@@ -239,7 +249,7 @@ public class PlayerData : MonoBehaviour {
 	}
 
 	public bool IsSkinUnlocked(int skinId){
-		return true;
+		return skinId == 0 || _unlockedSkinsArray.Contains (skinId.ToString ());
 	}
 
 	/// <summary>
@@ -296,6 +306,37 @@ public class PlayerData : MonoBehaviour {
 			return _bestScoreMaps [mapIDMode];
 		} 
 		return 0f;
+	}
+
+	/// <summary>
+	/// Best score of a game mode, by its id; kept until SaveData runs like the per-map scores.
+	/// </summary>
+	public void SetBestScore(string modeId, float score){
+		_bestScoreMaps [modeId] = score;
+	}
+
+	public float GetBestScore(string modeId){
+		float score;
+		_bestScoreMaps.TryGetValue (modeId, out score);
+		return score;
+	}
+
+	public bool HasCapturedAnimal(string animalId){
+		return _capturedAnimals.Contains (animalId);
+	}
+
+	public int GetCapturedAnimalsCount(){
+		return _capturedAnimals.Count;
+	}
+
+	/// <summary>
+	/// Saves at once, like SetSkinUnlocked; an animal already captured is not counted twice.
+	/// </summary>
+	public void AddCapturedAnimal(string animalId){
+		if (!HasCapturedAnimal (animalId)) {
+			_capturedAnimals.Add (animalId);
+		}
+		SaveData ();
 	}
 
 	public bool IsMapUnlocked(string mapId) {

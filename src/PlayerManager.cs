@@ -6,6 +6,7 @@ public class PlayerManager : MonoBehaviour {
     public class PlayerRankInfos {
         public Sprite medal;
         public int requiredXp;
+        public Color barColor;
     }
     public PlayerRankInfos[] RankInfos;
     private void Awake() {

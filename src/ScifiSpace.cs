@@ -16,10 +16,10 @@ public class ScifiSpace : MonoBehaviour
         // itself, so this runs only once.
         if (ps.main.customSimulationSpace == null)
         {
-            if (GameManager.Instance.CurrentHole != null)
+            if (BaseGameManager.Instance.CurrentHole != null)
             {
                 ParticleSystem.MainModule main = ps.main;
-                main.customSimulationSpace = GameManager.Instance.CurrentHole.transform;
+                main.customSimulationSpace = BaseGameManager.Instance.CurrentHole.transform;
                 enabled = false;
             }
         }

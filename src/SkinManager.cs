@@ -49,8 +49,8 @@ public class SkinManager : MonoBehaviour
         PlayerData.Instance.SetSkinUnlocked(index);
         PlayerData.Instance.SaveData();
         SkinParameters skin = GetSkinWithIndex(index);
-        HoleLobbyManager.Instance.HasUnlockedSkin = true;
-        HoleLobbyManager.Instance.skinNotification.SkinUnlocked(skin, false);
+        App.Instance.hasUnlockedSkin = true;
+        UISkinNotification.Instance.SkinUnlocked(skin, false);
     }
 
     public void UnlockSkinWithIAP(int index) {
@@ -61,8 +61,8 @@ public class SkinManager : MonoBehaviour
         PlayerData.Instance.SetSkinUnlocked(index);
         PlayerData.Instance.SaveData();
         SkinParameters skin = GetSkinWithIndex(index);
-        HoleLobbyManager.Instance.HasUnlockedSkin = true;
-        HoleLobbyManager.Instance.skinNotification.SkinUnlocked(skin, true);
+        App.Instance.hasUnlockedSkin = true;
+        UISkinNotification.Instance.SkinUnlocked(skin, true);
     }
 
 	public void RegisterSkinUse(int index)
@@ -80,6 +80,6 @@ public class SkinManager : MonoBehaviour
 				++skinUsed;
 			}
 		}
-		AchievementManager.instance.SetPersistentData(AchievementKeys.SkinUsed, skinUsed);
+		AchievementManager.Instance.SetPersistentData(AchievementKeys.SkinUsed, skinUsed);
 	}
 }

@@ -28,6 +28,7 @@ public class TransparencyManager : MonoBehaviour
     }
 
     private Camera mainCamera;
+    private Transform _target;
     private List<FallingObject> _currentTransparentObjects = new List<FallingObject>();
 
     private void Awake()
@@ -37,17 +38,25 @@ public class TransparencyManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The transform kept in sight: objects between the camera and it turn transparent.
+    /// </summary>
+    public void SetTarget(Transform target)
+    {
+        _target = target;
+    }
+
+    /// <summary>
     /// Objects between the camera and the current hole are made transparent and restored once they
     /// leave that line.
     /// </summary>
     private void Update()
     {
-        if (GameManager.Instance.CurrentHole == null)
+        if (_target == null)
         {
             return;
         }
 
-        Vector3 dir = GameManager.Instance.CurrentHole.transform.position - mainCamera.transform.position;
+        Vector3 dir = _target.position - mainCamera.transform.position;
         float distance = dir.magnitude;
 
         // The ray starts one camera-to-hole length behind the camera and runs 1.8 times that

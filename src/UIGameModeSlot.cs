@@ -48,7 +48,7 @@ public class UIGameModeSlot : MonoBehaviour
 
 	public void CALLBACK_BUTTON_OnClick()
 	{
-		HoleLobbyManager.Instance.OnGameModeSelected(_datas.GameMode);
+		GameModeManager.Instance.SetLastMode(_datas.GameMode.ToString()); HomeManager.Instance.OnChangeGameMode();
 	}
 }
 

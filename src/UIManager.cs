@@ -27,7 +27,7 @@ public class UIManager : MonoBehaviour
         [Header("Game")]
         public GameObject gameObject;
         public Text timeText;
-        public UIArrowhead arrowHeadPrefab;
+        public UIIndicator arrowHeadPrefab;
         public UIRemainingTime remainingTime;
         public GameObject respawnObject;
         public Text eatenNameText;
@@ -117,8 +117,8 @@ public class UIManager : MonoBehaviour
     {
         references.loadingObject.SetActive(true);
 
-        AnalyticsManager.GameStart();
-        if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.BattleRoyale)
+        DalmevanServiceLocator.Analytics.GameStart();
+        if (GameModeManager.Instance.IsModeBattleRoyale)
         {
             references.players.SetActive(true);
             references.timer.SetActive(false);
@@ -131,7 +131,7 @@ public class UIManager : MonoBehaviour
             references.gameplayText.text = LocalizationManager.GetTranslation("TXT_LOADING_BR_DESC");
 
         }
-        else if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.SpeedRun)
+        else if (GameModeManager.Instance.IsModeSpeedRun)
         {
             references.players.SetActive(false);
             references.kill.SetActive(false);
@@ -155,7 +155,7 @@ public class UIManager : MonoBehaviour
             references.timer.SetActive(true);
             references.kill.SetActive(true);
             references.progress.SetActive(false);
-            if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.Single)
+            if (GameModeManager.Instance.IsModeTimer)
             {
                 AnalyticsManager.LogCustomEvent("GameStart:Solo", 1);
             }
@@ -191,7 +191,7 @@ public class UIManager : MonoBehaviour
     public void EndGame(int rewardedPoints)
     {
         var holes = new List<Hole>();
-        holes.AddRange(GameManager.Instance.Holes);
+        holes.AddRange(BaseGameManager.Instance.CurrentHoles);
         // The final ranking is sorted by descending points. Extra rank rows beyond the hole count
         // are hidden below.
         holes.Sort((h1, h2) => h2.Points - h1.Points);
@@ -200,8 +200,8 @@ public class UIManager : MonoBehaviour
         {
             var h = holes[i];
             references.finalRankElements[i].SetDisplay(true);
-            references.finalRankElements[i].Set(h.Points, h.PlayerName, h.HoleColor);
-            references.finalRankElements[i].SetLocalPlayer(h.isLocalPlayer);            
+            references.finalRankElements[i].Set(h.Points, h.Pseudo, h.CurrentSkinParameters.mainColor);
+            references.finalRankElements[i].SetLocalPlayer(h.IsLocalPlayer);            
         }
 
         for (int i = holes.Count; i < references.finalRankElements.Length; i++)
@@ -210,17 +210,17 @@ public class UIManager : MonoBehaviour
         }
 
 
-        AnalyticsManager.LogSkinUsed(GameManager.Instance.CurrentHole.Skin.skinIndex);
-        AnalyticsManager.GameEndWithScore(GameManager.Instance.CurrentHole.Points);
+        DalmevanServiceLocator.Analytics.LogSkinUsed(BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.skinIndex);
+        DalmevanServiceLocator.Analytics.GameEnd(BaseGameManager.Instance.CurrentHole.Points);
 
-        if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.Single)
+        if (GameModeManager.Instance.IsModeTimer)
         {
             AnalyticsManager.LogCustomEvent("GameEnd:Solo", 1);
 
         }
         else
         {
-            AnalyticsManager.LogGameEndMulti(GameManager.Instance.PlayerCount);
+            AnalyticsManager.LogGameEndMulti(BaseGameManager.Instance.CurrentHoles.Count);
         }
 
         references.remainingTime.TimeOut();
@@ -243,12 +243,12 @@ public class UIManager : MonoBehaviour
 
     public void CALLBACK_BUTTON_EndGameContinue()
     {
-        GameManager.Instance.BackToLobby();
+        BaseGameManager.Instance.LoadHome();
     }
 
     public void CALLBACK_BUTTON_EndGameQuit()
     {
-        GameManager.Instance.BackToLobby();
+        BaseGameManager.Instance.LoadHome();
     }
 
     public void ShowEndGame()
@@ -378,8 +378,8 @@ public class UIManager : MonoBehaviour
             txt = string.Format("{0} +{1}", LocalizationManager.GetTranslation("TXT_GAME_SERIAL_KILL"), pts);
             // The serial-killer achievement data is only set in Single mode with achievements
             // enabled.
-            if (HoleLobbyManager.Instance.EnableAchievements && HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.Single)
-                AchievementManager.instance.SetTemporaryData(AchievementKeys.SerialKiller, 1);
+            if (HoleLobbyManager.Instance.EnableAchievements && GameModeManager.Instance.IsModeTimer)
+                AchievementManager.Instance.SetTemporaryData(AchievementKeys.SerialKiller, 1);
         }
         t.text = txt;
         t.color = c;
@@ -395,11 +395,11 @@ public class UIManager : MonoBehaviour
     public void UpdatePoints()
     {
         // Speed run has no leaderboard. InitGame hides the rows and this method stops early.
-        if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.SpeedRun)
+        if (GameModeManager.Instance.IsModeSpeedRun)
             return;
 
         List<Hole> holes = new List<Hole>();
-        holes.AddRange(GameManager.Instance.Holes);
+        holes.AddRange(BaseGameManager.Instance.CurrentHoles);
         if (holes.Count == 0)
             return;
 
@@ -415,7 +415,7 @@ public class UIManager : MonoBehaviour
             maxScore = 1.0f;
             foreach (var h in holes.ToArray())
             {
-                if (h.isLocalPlayer)
+                if (h.IsLocalPlayer)
                 {
                     holes.Remove(h);
                     holes.Insert(0, h);
@@ -424,14 +424,14 @@ public class UIManager : MonoBehaviour
             }
             for (int i = 0; i < holes.Count; i++)
             {
-                holes[i].SetFirst(false);
+                holes[i].ShowCrown(false);
             }
         }
         else
         {
             for (int i = 0; i < holes.Count; i++)
             {
-                holes[i].SetFirst(i == 0);
+                holes[i].ShowCrown(i == 0);
             }
         }
 
@@ -442,28 +442,28 @@ public class UIManager : MonoBehaviour
         {
             var h = holes[i];
             references.rankingElements[i].SetDisplay(true);
-            if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.BattleRoyale)
+            if (GameModeManager.Instance.IsModeBattleRoyale)
             {
                 // Bar length is the score relative to the leader minus 0.1 per rank, which keeps
                 // lower ranks visibly shorter. For example, with a max of 200, the player at index
                 // 1 with 150 gets 0.75 - 0.1 = 0.65.
-                references.rankingElements[i].SetBattleRoyal(i + 1, h.Size, h.PlayerName, h.HoleShadowColor, h.Points / maxScore - 0.1f * i, h.Points);
+                references.rankingElements[i].SetBattleRoyal(i + 1, h.Size, h.Pseudo, h.CurrentSkinParameters.shadowColor, h.Points / maxScore - 0.1f * i, h.Points);
             }
             else
             {
-                references.rankingElements[i].Set(i + 1, h.Points, h.PlayerName, h.HoleShadowColor, h.Points / maxScore - 0.1f * i);
+                references.rankingElements[i].Set(i + 1, h.Points, h.Pseudo, h.CurrentSkinParameters.shadowColor, h.Points / maxScore - 0.1f * i);
             }
 
-            if (h.isLocalPlayer)
+            if (h.IsLocalPlayer)
             {
                 isLocalIn = true;
-                references.rankingElements[i].SetBarColor(h.Skin.rankingColor, h.Skin.mainColor);
+                references.rankingElements[i].SetBarColor(h.CurrentSkinParameters.rankingColor, h.CurrentSkinParameters.mainColor);
             }
             else
             {
                 // Bot rows get a fixed black background with alpha 150/255 instead of their skin's
                 // main color.
-                references.rankingElements[i].SetBarColor(h.Skin.botRankingColor, new Color(0, 0, 0, 150f / 255.0f));
+                references.rankingElements[i].SetBarColor(h.CurrentSkinParameters.botRankingColor, new Color(0, 0, 0, 150f / 255.0f));
             }
         }
 
@@ -479,20 +479,20 @@ public class UIManager : MonoBehaviour
             for (int i = 0; i < holes.Count; i++)
             {
                 var h = holes[i];
-                if (h.isLocalPlayer)
+                if (h.IsLocalPlayer)
                 {
                     references.localPlayerRanking.SetDisplay(true);
-                    if (HoleLobbyManager.Instance.CurrentGameMode == HoleLobbyManager.GameMode.BattleRoyale)
+                    if (GameModeManager.Instance.IsModeBattleRoyale)
                     {
                         // When the local player falls outside the shown rows, their bar takes the
                         // penalty for the full row count rather than their own index.
-                        references.localPlayerRanking.SetBattleRoyal(i + 1, h.Size, h.PlayerName, h.HoleShadowColor, h.Points / maxScore - 0.1f * references.rankingElements.Length, h.Points);
+                        references.localPlayerRanking.SetBattleRoyal(i + 1, h.Size, h.Pseudo, h.CurrentSkinParameters.shadowColor, h.Points / maxScore - 0.1f * references.rankingElements.Length, h.Points);
                     }
                     else
                     {
-                        references.localPlayerRanking.Set(i + 1, h.Points, h.PlayerName, h.HoleShadowColor, h.Points / maxScore - 0.1f * references.rankingElements.Length);
+                        references.localPlayerRanking.Set(i + 1, h.Points, h.Pseudo, h.CurrentSkinParameters.shadowColor, h.Points / maxScore - 0.1f * references.rankingElements.Length);
                     }
-                    references.localPlayerRanking.SetBarColor(h.Skin.rankingColor, h.Skin.mainColor);
+                    references.localPlayerRanking.SetBarColor(h.CurrentSkinParameters.rankingColor, h.CurrentSkinParameters.mainColor);
                     break;
                 }
             }
@@ -517,7 +517,7 @@ public class UIManager : MonoBehaviour
         references.textPlayers.text = string.Format(LocalizationManager.GetTranslation("TXT_GAME_PLAYERS"), nbPlayers);
     }
 
-    public UIArrowhead AddArrowhead()
+    public UIIndicator AddArrowhead()
     {
         // Arrowheads are cloned beside the prefab under the same parent and activated, because the
         // prefab itself may be inactive.
@@ -528,7 +528,7 @@ public class UIManager : MonoBehaviour
 
     public void ShowRemainingTime(int sec)
     {
-        references.remainingTime.Show(sec);
+        references.remainingTime.ShowRemainingTime(sec);
     }
 
     public void ToggleRespawnUI(bool s)
@@ -553,7 +553,7 @@ public class UIManager : MonoBehaviour
     {
         // The current hole may be missing, for example between spawns, so the command is sent only
         // when one exists.
-        var h = GameManager.Instance.CurrentHole;
+        var h = BaseGameManager.Instance.CurrentHole;
         if (h)
             h.CallCmdIncreaseSize();
     }
@@ -561,7 +561,7 @@ public class UIManager : MonoBehaviour
     // Button +Acceleration
     public void CALLBACK_BUTTON_IncreaseSpeed()
     {
-        var h = GameManager.Instance.CurrentHole;
+        var h = BaseGameManager.Instance.CurrentHole;
         if (h)
             h.CallCmdIncreaseSpeed();
     }
@@ -582,8 +582,8 @@ public class UIManager : MonoBehaviour
         {
             Handheld.Vibrate();
         }
-        AnalyticsManager.LogSkinUsed(GameManager.Instance.CurrentHole.Skin.skinIndex);
-        AnalyticsManager.GameEndWithScore(GameManager.Instance.CurrentHole.Points);
+        DalmevanServiceLocator.Analytics.LogSkinUsed(BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.skinIndex);
+        DalmevanServiceLocator.Analytics.GameEnd(BaseGameManager.Instance.CurrentHole.Points);
         AnalyticsManager.LogCustomEvent("GameEnd:BattleRoyal", 1);
 
         // The same 1.5 second pause before the result screen is used here, driven by a DOTween
@@ -680,8 +680,8 @@ public class UIManager : MonoBehaviour
 
     public void InitializeSpeedRunUI()
     {
-        references.progressBar.color = GameManager.Instance.CurrentHole.HoleColor;
-        references.bestTextProgress.text = string.Format("{0}: {1:0.00}%", LocalizationManager.GetTranslation("TXT_GAME_BEST"), PlayerData.Instance.GetBestScore(MapManager.Instance.CurrentMapId, HoleLobbyManager.GameMode.SpeedRun));
+        references.progressBar.color = BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.mainColor;
+        references.bestTextProgress.text = string.Format("{0}: {1:0.00}%", LocalizationManager.GetTranslation("TXT_GAME_BEST"), PlayerData.Instance.GetBestScore(GameModeManager.Instance.CurrentMode.id));
     }
 
     public void EndGameSpeedRun(float ratio, int points)
@@ -693,8 +693,8 @@ public class UIManager : MonoBehaviour
             Handheld.Vibrate();
         }
 
-        AnalyticsManager.GameEndWithScore(points);
-        AnalyticsManager.LogSkinUsed(GameManager.Instance.CurrentHole.Skin.skinIndex);
+        DalmevanServiceLocator.Analytics.GameEnd(points);
+        DalmevanServiceLocator.Analytics.LogSkinUsed(BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.skinIndex);
         AnalyticsManager.LogCustomEvent("GameEnd:SpeedRun", 1);
 
         // The score label is reset to zero before the screen shows, so the count-up animation
@@ -717,8 +717,8 @@ public class UIManager : MonoBehaviour
 
         references.speedRunRewardText.text = "" + points;
 
-        references.progressBarGameOver.color = GameManager.Instance.CurrentHole.HoleColor;
-        references.textScore.color = GameManager.Instance.CurrentHole.HoleColor;
+        references.progressBarGameOver.color = BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.mainColor;
+        references.textScore.color = BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.mainColor;
 
         // Animation Score
         float valeur = 0;
@@ -782,10 +782,10 @@ public class UIManager : MonoBehaviour
         Text text = tr.gameObject.GetComponentInChildren<Text>();
         Image[] childImages = tr.gameObject.GetComponentsInChildren<Image>();
 
-        text.DOColor(GameManager.Instance.CurrentHole.HoleColor, .3f);
+        text.DOColor(BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.mainColor, .3f);
         foreach (Image img in childImages)
         {
-            img.DOColor(GameManager.Instance.CurrentHole.HoleColor, .3f);
+            img.DOColor(BaseGameManager.Instance.CurrentHole.CurrentSkinParameters.mainColor, .3f);
         }
         // Higher tiers pulse larger, and the yoyo over 2 loops returns the object to its own
         // scale. For example, index 7 peaks at 1 + 8 × 0.1 = 1.8.
@@ -799,7 +799,7 @@ public class UIManager : MonoBehaviour
         references.endGameRVGameOverCanvasGroup.interactable = false;
         AnalyticsManager.LogEndGameRV(false);
 
-        GameManager.Instance.BackToLobby();
+        BaseGameManager.Instance.LoadHome();
     }
 
     public void CALLBACK_BUTTON_OnTakeEndGameRV()
@@ -821,7 +821,7 @@ public class UIManager : MonoBehaviour
             PlayerData.Instance.SaveData();
         }
 
-        GameManager.Instance.BackToLobby();
+        BaseGameManager.Instance.LoadHome();
     }
 
     public void InitHomeButton()
@@ -835,6 +835,6 @@ public class UIManager : MonoBehaviour
     }
     public void CALLBACK_BUTTON_OnQuitGame()
     {
-        GameManager.Instance.BackToLobby();
+        BaseGameManager.Instance.LoadHome();
     }
 }

@@ -45,7 +45,7 @@ public class UIMapElement : MonoBehaviour
     {
         _currentParameters = p;
 
-        references.mapImage.sprite = p.loadingImage;
+        references.mapImage.sprite = p.loadingSprite;
         references.mapName.text = p.mapName;
 
         if (HoleLobbyManager.Instance.MapUnlock == HoleLobbyManager.MapUnlockMode.DevelopmentMode)

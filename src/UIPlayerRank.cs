@@ -23,7 +23,7 @@ public class UIPlayerRank : MonoBehaviour
         if (HoleLobbyManager.Instance.EnableAchievements)
         {
             int rank = PlayerManager.Instance.GetRank(totalXp);
-            AchievementManager.instance.SetPersistentData(AchievementKeys.Rank, rank);
+            AchievementManager.Instance.SetPersistentData(AchievementKeys.Rank, rank);
         }
 
         // RankInfos must be in ascending requiredXp order, because the first threshold above
@@ -68,7 +68,7 @@ public class UIPlayerRank : MonoBehaviour
         if (HoleLobbyManager.Instance.EnableAchievements)
         {
             int rank = PlayerManager.Instance.GetRank(totalXp);
-            AchievementManager.instance.SetPersistentData(AchievementKeys.Rank, rank);
+            AchievementManager.Instance.SetPersistentData(AchievementKeys.Rank, rank);
         }
 
         for (int i = 0; i < PlayerManager.Instance.RankInfos.Length; i++)

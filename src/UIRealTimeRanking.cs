@@ -48,7 +48,7 @@ public abstract class UIRealTimeRanking : MonoBehaviour
             var rank = ranks[i];
 
             rankingElements[i].gameObject.SetActive(true);
-            rankingElements[i].SetColor(rank.textColor, rank.backgroundColor);
+            rankingElements[i].SetBarColor(rank.textColor, rank.backgroundColor);
             rankingElements[i].SetText(rank.content);
             // Example: leader 50, second 40 at i 1 gives 0.8 - 0.1 = 0.7.
             rankingElements[i].SetOffset(rank.points / maxPoint - 0.1f * i);
@@ -70,7 +70,7 @@ public abstract class UIRealTimeRanking : MonoBehaviour
                 if (!rank.isLocalPlayer) continue;
 
                 localPlayerElement.gameObject.SetActive(true);
-                localPlayerElement.SetColor(rank.textColor, rank.backgroundColor);
+                localPlayerElement.SetBarColor(rank.textColor, rank.backgroundColor);
                 localPlayerElement.SetText(rank.content);
                 localPlayerElement.SetOffset(rank.points / maxPoint - 0.1f * i);
                 break;

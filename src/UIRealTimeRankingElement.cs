@@ -28,6 +28,19 @@ public class UIRealTimeRankingElement : MonoBehaviour
         contentTransform.anchoredPosition = new Vector3(Mathf.Lerp(-30f, -60f, offsetPercent), 0f, 0f);
     }
 
+    public void SetText(string text)
+    {
+        scoreText.text = text;
+    }
+
+    /// <summary>
+    /// offsetPercent 0 to 1 slides the row from -30 to -60 on x, as in Set.
+    /// </summary>
+    public void SetOffset(float offsetPercent)
+    {
+        contentTransform.anchoredPosition = new Vector3(Mathf.Lerp(-30f, -60f, offsetPercent), 0f, 0f);
+    }
+
     public void SetBarColor(Color c1, Color c2)
     {
         scoreText.color = c1;

@@ -19,7 +19,7 @@ public class UIRemainingTime : MonoBehaviour
 	/// Above 5 seconds a popup shows for 3 seconds, and each call restarts its tween and pending
 	/// Hide. From 5 down the danger panel stays up.
 	/// </summary>
-	public void Show(int sec)
+	public void ShowRemainingTime(int sec)
 	{
         if (sec > 5)
         {

@@ -81,9 +81,9 @@ public class UIRewardedVideo : MonoBehaviour
 
     private void StartGame(bool bigger)
     {
-        HoleLobbyManager.Instance.EnableBiggerStart = bigger;
+        App.Instance.enableBigStart = bigger;
         HideRV();
-        HoleLobbyManager.Instance.StartSoloGame();
+        if (bigger) HomeManager.Instance.PlayBigger(); else HomeManager.Instance.Play();
     }
 
     #endregion

@@ -316,8 +316,8 @@ public class UISkinList : MonoBehaviour
         // the check.
         if (PlayerData.Instance.IsSkinUnlocked(index) || DebugManager.Instance.TestModeEnabled) {
             SetSelectedSkin(index);
-            HoleLobbyManager.Instance.SelectSkin(index);
-            HoleLobbyManager.Instance.CALLBACK_BUTTON_HideSkinList();
+            App.Instance.currentSkinIndex = index; HomeManager.Instance.OnChangeSkin();
+            Hide();
         }
     }
     /// <summary>
@@ -345,7 +345,7 @@ public class UISkinList : MonoBehaviour
     /// </summary>
     private void WatchedSkinRewarded(bool complete) {
         if (complete) {
-            HoleLobbyManager.Instance.CALLBACK_BUTTON_HideSkinList();
+            Hide();
             int index = GetSkinIndex(references.scrollSnap.CurrentIndex);
             AnalyticsManager.LogTrySkinRV(index);
             HoleLobbyManager.Instance.StartTrialGame(index);

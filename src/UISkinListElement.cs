@@ -151,7 +151,7 @@ public class UISkinListElement : MonoBehaviour
     public void UpdateInfos()
     {
         if (HoleLobbyManager.Instance.EnableAchievements) {
-            _achievement = AchievementManager.instance.GetAchievementForSkin(_parameters.skinIndex);
+            _achievement = AchievementManager.Instance.GetAchievementForSkin(_parameters.skinIndex);
             if (_achievement != null) {
                 references.infoUnlockText.text = _achievement.GetDescription();
                 references.progressionObject.SetActive(false);

@@ -24,7 +24,25 @@ public class UISkinNotification : MonoBehaviour
         public GameObject animalNotif;
         public RectTransform animalNotification;
         public Text animalNameText;
+        public Image animalProgressImage;
     }
+
+    /// <summary>
+    /// A captured animal and the share (0 to 1) of the map's animals captured with it.
+    /// </summary>
+    public class NotificationContentAnimal
+    {
+        public string animalName;
+        public float ratio;
+
+        public NotificationContentAnimal(string animalName, float ratio)
+        {
+            this.animalName = animalName;
+            this.ratio = ratio;
+        }
+    }
+
+    public static UISkinNotification Instance = null;
 
     [SerializeField]
     public EditorReferences references = new EditorReferences();
@@ -36,6 +54,11 @@ public class UISkinNotification : MonoBehaviour
     private List<SkinParameters> boughtSkins = new List<SkinParameters>();
     
     private bool showingSkinUnlock = false;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
     
     public void SkinUnlocked(SkinParameters skin, bool bought = false)
     {
@@ -71,7 +94,7 @@ public class UISkinNotification : MonoBehaviour
             showingSkinUnlock = true;
             references.skinIcon.sprite = skin.skinIcon;
             references.unlockTitleText.color = skin.mainColor;
-            Achievement a = AchievementManager.instance.GetAchievementForSkin(skin.skinIndex);
+            Achievement a = AchievementManager.Instance.GetAchievementForSkin(skin.skinIndex);
             // Throws if the skin has no achievement. Bought skins go through ShowBuyNotification,
             // which skips this lookup.
             references.unlockConditionText.text = a.GetDescription();
@@ -136,7 +159,7 @@ public class UISkinNotification : MonoBehaviour
         }
     }
 
-    public void ShowAnimalNotification(string animalName)
+    public void ShowNotification(NotificationContentAnimal content)
     {
         // Animal banners are dropped, not queued, while any banner is showing.
         if (showingSkinUnlock) {
@@ -147,7 +170,8 @@ public class UISkinNotification : MonoBehaviour
         references.animalNotif.SetActive(true);
         references.animalNotification.anchoredPosition = new Vector2(0, 300);
         showingSkinUnlock = true;
-        references.animalNameText.text = $"{string.Format(LocalizationManager.GetTranslation("TXT_SKIN_ZOO_ESCAPE_CAPTURE"), LocalizationManager.GetTranslation(animalName))}";
+        references.animalNameText.text = $"{string.Format(LocalizationManager.GetTranslation("TXT_SKIN_ZOO_ESCAPE_CAPTURE"), LocalizationManager.GetTranslation(content.animalName))}";
+        references.animalProgressImage.fillAmount = content.ratio;
         DOTween.Sequence().Append(references.animalNotification.DOAnchorPosY(100, 0.5f).SetEase(Ease.OutBack))
             .AppendInterval(1.5f)
             .Append(references.animalNotification.DOAnchorPosY(300, 0.3f).SetEase(Ease.InBack))

@@ -4,8 +4,16 @@ namespace UnityStandardAssets.Cameras
 {
     public class LookatTarget : AbstractTargetFollower
     {
+        // Full pitch (x) and yaw (y) range in degrees; half of it is allowed on each side.
+        [SerializeField]
+        private Vector2 m_RotationRange;
+
         [SerializeField]
         private float m_FollowSpeed = 1f;
+
+        private Vector3 m_FollowAngles;
+
+        private Vector3 m_FollowVelocity;
 
         private Quaternion m_OriginalRotation;
 

@@ -64,25 +64,25 @@ namespace UnityStandardAssets.Utility
             transform.LookAt(target);
         }
 
-        public void SetHeight(float h)
+        public void SetDistance(float d)
         {
-            // SetHeight tweens distance and SetDistance tweens height; each kills its own previous
+            // SetDistance tweens distance and SetHeight tweens height; each kills its own previous
             // tween first so two never fight over the same field.
             if (distanceTween != null)
             {
                 distanceTween.Kill();
             }
             // Reaches the new value over 0.3 seconds.
-            distanceTween = DOTween.To(() => distance, x => distance = x, h, 0.3f);
+            distanceTween = DOTween.To(() => distance, x => distance = x, d, 0.3f);
         }
 
-        public void SetDistance(float d)
+        public void SetHeight(float h)
         {
             if (heightTween != null)
             {
                 heightTween.Kill();
             }
-            heightTween = DOTween.To(() => height, x => height = x, d, 0.3f);
+            heightTween = DOTween.To(() => height, x => height = x, h, 0.3f);
         }
     }
 }

@@ -10,6 +10,13 @@ namespace hole.battleroyalegame
 {
 	public sealed class UIIndicatorManager : UIComponent 
 	{
+		[System.Serializable]
+		public class EditorReferences
+		{
+			public UIBotIndicator botIndicatorPrefab;
+			public GameObject container;
+		}
+
 		public EditorReferences references;
 
 		private List<UIBotIndicator>_indicators = new List<UIBotIndicator>();

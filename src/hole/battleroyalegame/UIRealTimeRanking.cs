@@ -10,6 +10,13 @@ namespace hole.battleroyalegame
 {
 	public sealed class UIRealTimeRanking : UIComponent 
 	{
+		[System.Serializable]
+		public class EditorReferences
+		{
+			public UIRealTimeRankingSlot[] slots;
+			public UIRealTimeRankingSlot localPlayerSlot;
+		}
+
 		public EditorReferences references;
 		
 		public void UpdateRanking(List<Hole> nextRankingHoles)

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class VibrationUtils
+{
+    public static void StrongVibrate()
+    {
+        Handheld.Vibrate();
+    }
+}
