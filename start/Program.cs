@@ -107,23 +107,48 @@ namespace Game
                 handler.OnEndDrag(data);
         }
 
-        /// <summary>The display: every visible text, with its object's name.</summary>
+        /// <summary>
+        /// The display: every visible text (with its colour when not white), image with art (with
+        /// its fill when not full) and hole skin, each with its object's name.
+        /// </summary>
         public static void Screen(TextWriter output)
         {
             foreach (Component shown in Visible())
             {
-                string text = shown is InputField field ? field.text : ((Text)shown).text;
-                if (!string.IsNullOrEmpty(text))
-                    output.WriteLine($"{shown.name}: {text.Replace("\n", " / ")}");
+                string line = shown switch
+                {
+                    InputField field => Shown(field.text, field.textComponent.color),
+                    Text text => Shown(text.text, text.color),
+                    Image image => image.sprite == null ? null : $"[{image.sprite.name}]" + (image.fillAmount < 1f ? $" fill {image.fillAmount:0.00}" : ""),
+                    _ => $"[{shown.name.Replace("(Clone)", "")}]",
+                };
+                if (!string.IsNullOrEmpty(line))
+                    output.WriteLine($"{(shown is HoleSkin ? shown.transform.parent.name : shown.name)}: {line}");
             }
+        }
+
+        private static string Shown(string text, Color color)
+        {
+            if (string.IsNullOrEmpty(text))
+                return null;
+            text = text.Replace("\n", " / ");
+            return color == Color.white ? text : $"{text} (#{ColorUtility.ToHtmlStringRGB(color)})";
         }
 
         public static IEnumerable<Component> Visible()
         {
             return UnityEngine.Object.FindObjectsOfType<Component>()
-                .Where(c => (c is Text || c is InputField) && c.gameObject.activeInHierarchy
+                .Where(c => (c is Text || c is InputField || c is Image || c is HoleSkin) && c.gameObject.activeInHierarchy
                             && !(c is Text && c.GetComponentInParent<InputField>() != null)
-                            && c.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f));
+                            && c.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f) && InView(c));
+        }
+
+        /// <summary>A carousel shows only the element its content is centred on.</summary>
+        private static bool InView(Component c)
+        {
+            SnapScrollViewElement element = c.GetComponentInParent<SnapScrollViewElement>();
+            ScrollRect view = element == null ? null : element.GetComponentInParent<ScrollRect>();
+            return view == null || Mathf.Abs(element.XPosition - view.content.anchoredPosition.x) < 100f;
         }
     }
 }

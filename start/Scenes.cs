@@ -37,10 +37,7 @@ namespace Game
             AbstractFeature.ApplyAll();
         }
 
-        private static void BuildTimer() { }
-        private static void BuildBattleRoyale() { }
-        private static void BuildSpeedRun() { }
-        private static void BuildCity() { }
+
 
         private static void CreateData()
         {
@@ -57,6 +54,7 @@ namespace Game
             city.loadingSprite = Stage.Sprite("City loading");
             Maps = new[] { city };
 
+            CreateGameData();
             Skins = new List<SkinParameters>();
             for (int i = 0; i < 22; i++)
             {
@@ -68,8 +66,7 @@ namespace Game
                 skin.skinIcon = Stage.Sprite(skin.name);
                 Color color = Color.HSVToRGB(i / 22f, 0.8f, 1f);
                 skin.mainColor = skin.shadowColor = skin.rankingColor = skin.botRankingColor = skin.skinColor = color;
-                skin.skinPrefab = Stage.Add<HoleSkin>(skin.name);
-                EngineLoop.MakeAsset(skin.skinPrefab.gameObject);
+                skin.skinPrefab = Stage.Asset<HoleSkin>(skin.name);
                 Skins.Add(skin);
             }
         }
@@ -169,12 +166,15 @@ namespace Game
             Under(level.rankUpObject, level.rankUpPopup, level.fadeImage, level.rankUpMedal, level.rankUpNextMedal, level.rankUpButton);
             level.rankUpObject.SetActive(false);
             level.additionalPointsText.gameObject.SetActive(false);
+            level.xpBarImage.sprite = Stage.Sprite("XP bar");
             Stage.Button(level.rankUpButton.gameObject, level, nameof(HomeLevel.CALLBACK_BUTTON_CloseRankUpPopup));
 
             Stage.EndEdit(r.pseudo.pseudoField, r.pseudo, nameof(HomePseudo.CALLBACK_EVENT_OnChangePseudo));
 
             HomeSettings settings = r.settings;
             Under(settings.settingsPopupObject, settings.fadeImage, settings.popupTransform, settings.vibrationIcon, settings.vibrationText, settings.GDPRObject);
+            settings.settingsButton.name = "OpenSettings";
+            settings.vibrationIcon.name = "ToggleVibrations";
             Stage.Button(settings.settingsButton.gameObject, settings, nameof(HomeSettings.CALLBACK_BUTTON_OpenSettings));
             Stage.Button("CloseSettings", settings.settingsPopupObject.transform, settings, nameof(HomeSettings.CALLBACK_BUTTON_CloseSettings));
             Stage.Button(settings.vibrationIcon.gameObject, settings, nameof(HomeSettings.CALLBACK_BUTTON_ToggleVibrations));
@@ -185,6 +185,7 @@ namespace Game
 
             HomeSkins skins = r.skins;
             Carousel(skins.skinsPopupObject, skins.skinContentTransform, skins.scrollView, skins.slotPrefab, skins.selectSkinButton, skins.buySkinButton);
+            skins.buttonTransfrom.name = "OpenSkins";
             Stage.Button(skins.buttonTransfrom.gameObject, skins, nameof(HomeSkins.CALLBACK_BUTTON_OpenSkins));
             Stage.Button("CloseSkins", skins.skinsPopupObject.transform, skins, nameof(HomeSkins.CALLBACK_BUTTON_CloseSkins));
             Stage.Button(skins.selectSkinButton, skins, nameof(HomeSkins.CALLBACK_BUTTON_SelectSkin));
@@ -192,6 +193,7 @@ namespace Game
 
             HomeModes modes = r.modes;
             Carousel(modes.modePopupObject, modes.skinContentTransform, modes.scrollView, modes.slotPrefab);
+            modes.buttonTransfrom.name = "OpenGameModes";
             Stage.Button(modes.buttonTransfrom.gameObject, modes, nameof(HomeModes.CALLBACK_BUTTON_OpenGameModes));
             Stage.Button("CloseGameModes", modes.modePopupObject.transform, modes, nameof(HomeModes.CALLBACK_BUTTON_CloseGameModes));
             Stage.Button("SelectMode", modes.slotPrefab.transform, modes, nameof(HomeModes.CALLBACK_BUTTON_SelectMode), modes.slotPrefab);
@@ -200,6 +202,7 @@ namespace Game
             Stage.Button(play.playButton.gameObject, play, nameof(HomePlay.CALLBACK_BUTTON_Play));
             Stage.Button(play.startBiggerButton, play, nameof(HomePlay.CALLBACK_BUTTON_PlayBigger));
             Under(play.playButton.gameObject, play.playText, play.bestScoreText);
+            play.playText.text = "PLAY";
         }
 
         /// <summary>A popup holding a snapping scroll view whose content holds the inactive slot template.</summary>

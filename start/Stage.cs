@@ -17,7 +17,7 @@ namespace Game
     {
         public static GameObject Object(string name, Transform parent = null)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = new GameObject(name, typeof(RectTransform));
             if (parent != null)
                 go.transform.SetParent(parent, false);
             return go;
@@ -25,14 +25,44 @@ namespace Game
 
         public static T Add<T>(string name, Transform parent = null) where T : Component
         {
-            T component = Object(name, parent).AddComponent<T>();
-            Fill(component);
-            return component;
+            return Fill(Object(name, parent).AddComponent<T>());
         }
 
-        public static void Fill(Component component)
+        /// <summary>A prefab: an asset root (no messages, never found) holding the component.</summary>
+        public static T Asset<T>(string name) where T : Component
+        {
+            GameObject go = Object(name);
+            EngineLoop.MakeAsset(go);
+            return Fill(go.AddComponent<T>());
+        }
+
+        /// <summary>count filled elements (components or serializable rows), each on its own child.</summary>
+        public static T[] Rows<T>(int count, Transform parent) where T : class, new()
+        {
+            T[] rows = new T[count];
+            for (int i = 0; i < count; i++)
+                FillFields(rows[i] = new T(), Object($"{typeof(T).Name} {i}", parent).transform);
+            return rows;
+        }
+
+        public static T[] Components<T>(int count, Transform parent) where T : Component
+        {
+            T[] components = new T[count];
+            for (int i = 0; i < count; i++)
+                components[i] = Add<T>($"{typeof(T).Name} {i}", parent);
+            return components;
+        }
+
+        /// <summary>Sets a serialized field the way a scene file would, private ones included.</summary>
+        public static void Set(object owner, string field, object value)
+        {
+            owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(owner, value);
+        }
+
+        public static T Fill<T>(T component) where T : Component
         {
             FillFields(component, component.transform);
+            return component;
         }
 
         private static void FillFields(object owner, Transform parent)
@@ -66,7 +96,7 @@ namespace Game
                     {
                         if (value == null)
                             field.SetValue(owner, value = Activator.CreateInstance(fieldType));
-                        if (!typeof(IList).IsAssignableFrom(fieldType) && fieldType.Namespace == null)
+                        if (!typeof(IList).IsAssignableFrom(fieldType) && fieldType.Assembly != typeof(object).Assembly)
                             FillFields(value, parent);
                     }
                 }
