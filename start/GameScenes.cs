@@ -120,10 +120,10 @@ namespace Game
             hole.battleroyalegame.UIManager ui = Stage.Object("UI").AddComponent<hole.battleroyalegame.UIManager>();
             hole.battleroyalegame.UIManager.EditorReferences r = ui.references;
             hole.battleroyalegame.UIRealTimeRanking ranking = Stage.Object("ranking", ui.transform).AddComponent<hole.battleroyalegame.UIRealTimeRanking>();
-            ranking.references.slots = Stage.Components<hole.battleroyalegame.UIRealTimeRankingSlot>(5, ranking.transform);
             r.ranking = Stage.Fill(ranking);
+            ranking.references.slots = Stage.Components<hole.battleroyalegame.UIRealTimeRankingSlot>(5, ranking.transform);
             hole.battleroyalegame.UIIndicatorManager indicators = Stage.Object("indicators", ui.transform).AddComponent<hole.battleroyalegame.UIIndicatorManager>();
-            indicators.references.botIndicatorPrefab = Stage.Asset<UIBotIndicator>("botIndicator");
+            indicators.references = new hole.battleroyalegame.UIIndicatorManager.EditorReferences { botIndicatorPrefab = Stage.Asset<UIBotIndicator>("botIndicator") };
             UIBotIndicator.EditorReferences b = indicators.references.botIndicatorPrefab.references;
             Under(b.content, b.arrowTransform, b.arrowImage, b.nameText);
             r.indicators = Stage.Fill(indicators);
