@@ -61,7 +61,7 @@ namespace Game
                 SkinParameters skin = ScriptableObject.CreateInstance<SkinParameters>();
                 skin.name = $"Skin {i}";
                 skin.skinIndex = i;
-                skin.storeID = $"skin_{i}";
+                skin.storeID = IAPManager.SKIN_ID + i;
                 skin.isDefaultSkin = i == 0;
                 skin.skinIcon = Stage.Sprite(skin.name);
                 Color color = Color.HSVToRGB(i / 22f, 0.8f, 1f);
@@ -190,6 +190,9 @@ namespace Game
             Stage.Button("CloseSkins", skins.skinsPopupObject.transform, skins, nameof(HomeSkins.CALLBACK_BUTTON_CloseSkins));
             Stage.Button(skins.selectSkinButton, skins, nameof(HomeSkins.CALLBACK_BUTTON_SelectSkin));
             InApp(skins.buySkinButton, null);
+            skins.selectSkinButton.AddComponent<Image>().sprite = Stage.Sprite("Select");
+            skins.buySkinButton.AddComponent<Image>().sprite = Stage.Sprite("Buy");
+            skins.newSkinNotificationObject.AddComponent<Image>().sprite = Stage.Sprite("New skin");
 
             HomeModes modes = r.modes;
             Carousel(modes.modePopupObject, modes.skinContentTransform, modes.scrollView, modes.slotPrefab);

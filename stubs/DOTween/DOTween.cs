@@ -29,11 +29,6 @@ namespace DG.Tweening
 
         internal float FullDuration { get { return delay + duration * loops; } }
 
-        public void Kill()
-        {
-            killed = true;
-        }
-
         internal abstract void Begin();
 
         internal abstract void Apply(float position);
@@ -236,6 +231,16 @@ namespace DG.Tweening
                 }
             }
             Tweens.RemoveAll(t => t.killed || t.completed);
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        // Like DOTween, killing a null tween (one never started) does nothing.
+        public static void Kill(this Tween t)
+        {
+            if (t != null)
+                t.killed = true;
         }
     }
 
