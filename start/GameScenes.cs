@@ -33,8 +33,10 @@ namespace Game
 
         /// <summary>
         /// The hole: under its size transform (scaled to the hole's size) the mouth, the pipe's
-        /// bottom and destroy triggers below the ground, the core that kills smaller holes and the
-        /// skin; the crown and the pseudo above.
+        /// bottom and destroy triggers right below the ground, the core that kills smaller holes and
+        /// the skin; the pseudo and the crown (shown as an image) above. The pipe's triggers start
+        /// just under the ground and are wider than the mouth, so what falls in meets them before a
+        /// moving hole has left it behind (the stand-in's physics has no pipe walls carrying it).
         /// </summary>
         private static Hole BuildHole()
         {
@@ -42,8 +44,8 @@ namespace Game
             Hole.EditorReferences r = hole.references;
             Trigger<SphereCollider>(r.holeTrigger.gameObject, Vector3.zero, Vector3.zero);
             Under(r.sizeTransform, r.holeTrigger, r.skinContainer);
-            GameObject bottom = Trigger<BoxCollider>(Stage.Object("PipeBottom", r.sizeTransform), new Vector3(0, -1f, 0), new Vector3(0.8f, 0.4f, 0.8f));
-            GameObject destroy = Trigger<BoxCollider>(Stage.Object("PipeDestroy", r.sizeTransform), new Vector3(0, -1f, 0), Vector3.one);
+            GameObject bottom = Trigger<BoxCollider>(Stage.Object("PipeBottom", r.sizeTransform), new Vector3(0, -0.26f, 0), new Vector3(1.2f, 0.48f, 1.2f));
+            GameObject destroy = Trigger<BoxCollider>(Stage.Object("PipeDestroy", r.sizeTransform), new Vector3(0, -0.51f, 0), new Vector3(1.4f, 0.98f, 1.4f));
             GameObject core = Trigger<SphereCollider>(Stage.Object("PipeCore", r.sizeTransform), Vector3.zero, Vector3.zero);
             core.AddComponent<HoleCore>();
             bottom.tag = "PipeBottom";
@@ -51,6 +53,8 @@ namespace Game
             core.tag = "PipeCore";
             r.layerObjects = new[] { r.holeTrigger.gameObject, bottom, destroy };
             r.crown.references.rotationSpeed = 90f;
+            r.crown.gameObject.AddComponent<Image>().sprite = Stage.Sprite("Crown");
+            r.crown.transform.SetAsLastSibling();
             r.crown.gameObject.SetActive(false);
             return hole;
         }
@@ -77,6 +81,7 @@ namespace Game
             cameraManager.references.follow = camera.AddComponent<SmoothFollow>();
             cameraManager.references.follow.distance = 13;
             cameraManager.references.follow.height = 16;
+            cameraManager.references.follow.heightDamping = 3;
             Stage.Fill(cameraManager);
             Stage.Add<TransparencyManager>("TransparencyManager");
             UISkinNotification.EditorReferences n = Stage.Add<UISkinNotification>("SkinNotification").references;
@@ -90,6 +95,7 @@ namespace Game
             Under(loading.loadingGameObject, loading.GetComponentsInChildren<Graphic>(true).Cast<Object>().ToArray());
             Under(countdown.content, countdown.GetComponentsInChildren<Text>(true).Cast<Object>().ToArray());
             Under(continueGroup, continueNormal, continueRewarded);
+            loading.loadingBarImage.sprite = Stage.Sprite("Loading bar");
         }
 
         private static void BuildTimer()
@@ -99,12 +105,15 @@ namespace Game
             manager.references.holePrefab = HolePrefab;
             hole.defaultgame.UIManager ui = Stage.Object("UI").AddComponent<hole.defaultgame.UIManager>();
             hole.defaultgame.UIManager.EditorReferences r = ui.references;
-            r.ranking = Stage.Add<UIRealTimeRankingTimer>("ranking", ui.transform);
+            r.ranking = Stage.Object("ranking", ui.transform).AddComponent<UIRealTimeRankingTimer>();
             r.ranking.rankingElements = Stage.Components<UIRealTimeRankingElement>(5, r.ranking.transform);
+            Stage.Fill(r.ranking);
             Stage.Fill(ui);
             r.indicators.prefab.gameObject.SetActive(false);
             FloatingTexts(r.floatingText);
             Under(r.gameGameObject, r.death, r.tutorial, r.countdown, r.ranking, r.timer, r.killCounter, r.indicators, r.floatingText, r.remainingTimeAlert, r.finalRemainingTimeAlert);
+            Alerts(r.remainingTimeAlert, r.gameGameObject);
+            r.killCounter.countLocalizationLabel = "TXT_GAME_KILLS";
             Under(r.gameOverGameObject, r.gameOver);
             r.gameOver.ranks = Stage.Rows<hole.defaultgame.UIGameOverTimer.GameOverRank>(7, r.gameOver.transform);
             Under(r.death.contentGroup, r.death.killerText);
@@ -120,8 +129,8 @@ namespace Game
             hole.battleroyalegame.UIManager ui = Stage.Object("UI").AddComponent<hole.battleroyalegame.UIManager>();
             hole.battleroyalegame.UIManager.EditorReferences r = ui.references;
             hole.battleroyalegame.UIRealTimeRanking ranking = Stage.Object("ranking", ui.transform).AddComponent<hole.battleroyalegame.UIRealTimeRanking>();
+            ranking.references = new hole.battleroyalegame.UIRealTimeRanking.EditorReferences { slots = Stage.Components<hole.battleroyalegame.UIRealTimeRankingSlot>(5, ranking.transform) };
             r.ranking = Stage.Fill(ranking);
-            ranking.references.slots = Stage.Components<hole.battleroyalegame.UIRealTimeRankingSlot>(5, ranking.transform);
             hole.battleroyalegame.UIIndicatorManager indicators = Stage.Object("indicators", ui.transform).AddComponent<hole.battleroyalegame.UIIndicatorManager>();
             indicators.references = new hole.battleroyalegame.UIIndicatorManager.EditorReferences { botIndicatorPrefab = Stage.Asset<UIBotIndicator>("botIndicator") };
             UIBotIndicator.EditorReferences b = indicators.references.botIndicatorPrefab.references;
@@ -130,6 +139,8 @@ namespace Game
             Stage.Fill(ui);
             FloatingTexts(r.floatingText);
             Under(r.gameGameObject, r.tutorial, r.countdown, r.ranking, r.playerCounter, r.killCounter, r.indicators, r.floatingText);
+            r.playerCounter.countLocalizationLabel = "TXT_GAME_PLAYERS";
+            r.killCounter.countLocalizationLabel = "TXT_GAME_KILLS";
             Under(r.gameOverGameObject, r.gameOver);
             Arrange(r.loading, r.countdown, r.gameOver.continueGroup, r.gameOver.continueNormalObject, r.gameOver.continueRVObject);
             Continue(ui, r.gameOver.continueNormalObject, r.gameOver.continueRVObject);
@@ -143,11 +154,25 @@ namespace Game
             hole.speedrungame.UIManager ui = Stage.Add<hole.speedrungame.UIManager>("UI");
             hole.speedrungame.UIManager.EditorReferences r = ui.references;
             FloatingTexts(r.floatingText);
+            r.progression.progressionImage.sprite = r.gameOver.progressionImage.sprite = Stage.Sprite("Progression bar");
             r.gameOver.scaleObjects = Stage.Components<RectTransform>(hole.speedrungame.GameManager.STAR_REWARD_TABLE.Length, r.gameOver.transform);
             Under(r.gameGameObject, r.tutorial, r.countdown, r.timer, r.progression, r.floatingText, r.remainingTimeAlert, r.finalRemainingTimeAlert);
+            Alerts(r.remainingTimeAlert, r.gameGameObject);
             Under(r.gameOverGameObject, r.gameOver);
             Arrange(r.loading, r.countdown, r.gameOver.continueGroup, r.gameOver.continueNormalObject, r.gameOver.continueRVObject);
             Continue(ui, r.gameOver.continueNormalObject, r.gameOver.continueRVObject);
+        }
+
+        /// <summary>
+        /// The alert's popups sit beside it, not under it: the UI manager hides the alert's own
+        /// object at the start of the round and only switches the popups on.
+        /// </summary>
+        private static void Alerts(UIRemainingTime alert, GameObject game)
+        {
+            UIRemainingTime.EditorReferences a = alert.references;
+            Under(a.normalObject, a.normalText);
+            Under(a.dangerObject, a.dangerText);
+            Under(game, a.normalObject, a.dangerObject, a.dangerFade);
         }
 
         /// <summary>The floating texts' pool clones an inactive text beside it.</summary>
@@ -160,13 +185,13 @@ namespace Game
         /// <summary>The end screen's continue buttons, plain and with a rewarded video.</summary>
         private static void Continue(BaseUIManager ui, GameObject normal, GameObject rewarded)
         {
-            Stage.Button(normal, ui, nameof(BaseUIManager.CALLBACK_BUTTON_ReloadGame));
-            Stage.Button(rewarded, ui, nameof(BaseUIManager.CALLBACK_BUTTON_ReloadGameWithRewarded));
+            Stage.Button(normal, ui, nameof(BaseUIManager.CALLBACK_BUTTON_ReloadGame)).gameObject.AddComponent<Text>().text = "CONTINUE";
+            Stage.Button(rewarded, ui, nameof(BaseUIManager.CALLBACK_BUTTON_ReloadGameWithRewarded)).gameObject.AddComponent<Text>().text = "CONTINUE x2 (video)";
         }
 
         /// <summary>
-        /// The City map: ground, walls, two spawn points of 20 positions, and a grid of falling
-        /// objects: people (some cops), animals, cars and buildings.
+        /// The City map: ground, walls, two spawn points of 20 positions on free ground, and a grid
+        /// of falling objects: people (some cops), animals, cars and buildings.
         /// </summary>
         private static void BuildCity()
         {
@@ -197,12 +222,15 @@ namespace Game
 
             string[][] animals = { new[] { "ANIMAL_DOG", "Dog" }, new[] { "ANIMAL_COW", "Cow" }, new[] { "ANIMAL_HORSE", "Horse" } };
             PlayerData.Instance.animalList = animals.Select(a => a[0]).ToArray();
+            Vector3[] spawns = map.references.spawnPoints.SelectMany(s => s.references.spawnPosition).Select(t => t.position).ToArray();
             for (int x = -60; x <= 60; x += 5)
             {
                 for (int z = -60; z <= 60; z += 5)
                 {
                     int cell = (x + z) / 5 & 7;
                     Vector3 position = new Vector3(x, 0, z);
+                    if (spawns.Any(spawn => (spawn - position).magnitude < 4f))
+                        continue;
                     if (cell < 3)
                         Prop(map, position, "Person", FallingObject.FallingObjectType.People, 1, 0.6f, cell == 0 && x % 20 == 0 ? new[] { "PEOPLE_COP" } : new string[0]);
                     else if (cell == 3)

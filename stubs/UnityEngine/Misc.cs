@@ -40,7 +40,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Handheld { public static void Vibrate() { } }
+    public static class Handheld { public static void Vibrate() { Console.WriteLine("[device] vibrate"); } }
 
     public enum KeyCode { UpArrow = 273, DownArrow, RightArrow, LeftArrow, KeypadMinus = 269, KeypadPlus = 270 }
 
