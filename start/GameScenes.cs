@@ -84,9 +84,18 @@ namespace Game
             cameraManager.references.follow.heightDamping = 3;
             Stage.Fill(cameraManager);
             Stage.Add<TransparencyManager>("TransparencyManager");
+            SkinNotification();
+        }
+
+        /// <summary>The banner: each panel slides down into view with its parts and back up out of it.</summary>
+        private static void SkinNotification()
+        {
             UISkinNotification.EditorReferences n = Stage.Add<UISkinNotification>("SkinNotification").references;
-            Under(n.normalNotif, n.skinNotification, n.skinIcon, n.unlockTitleText, n.unlockConditionText, n.unlockCheckTransform);
-            Under(n.animalNotif, n.animalNotification, n.animalNameText, n.animalProgressImage);
+            Under(n.skinNotification, n.skinIcon, n.unlockTitleText, n.unlockConditionText, n.unlockCheckTransform);
+            Under(n.normalNotif, n.skinNotification);
+            Under(n.animalNotification, n.animalNameText, n.animalProgressImage);
+            Under(n.animalNotif, n.animalNotification);
+            n.skinNotification.anchoredPosition = n.animalNotification.anchoredPosition = new Vector2(0, Program.OFF_SCREEN_TOP);
         }
 
         /// <summary>Each widget's parts inside the object it shows and hides.</summary>

@@ -15,6 +15,9 @@ namespace Game
     /// </summary>
     public static class Program
     {
+        /// <summary>Panels at this height or above have slid off the top of the screen.</summary>
+        public const float OFF_SCREEN_TOP = 300f;
+
         public static void Main(string[] args)
         {
             Scenes.Start();
@@ -132,7 +135,7 @@ namespace Game
             if (string.IsNullOrEmpty(text))
                 return null;
             text = text.Replace("\n", " / ");
-            return color == Color.white ? text : $"{text} (#{ColorUtility.ToHtmlStringRGB(color)})";
+            return color.r == 1f && color.g == 1f && color.b == 1f ? text : $"{text} (#{ColorUtility.ToHtmlStringRGB(color)})";
         }
 
         public static IEnumerable<Component> Visible()
@@ -140,7 +143,8 @@ namespace Game
             return UnityEngine.Object.FindObjectsOfType<Component>()
                 .Where(c => (c is Text || c is InputField || c is Image || c is HoleSkin) && c.gameObject.activeInHierarchy
                             && !(c is Text && c.GetComponentInParent<InputField>() != null)
-                            && c.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f) && InView(c));
+                            && c.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f) && InView(c)
+                            && c.GetComponentsInParent<RectTransform>().All(t => t.anchoredPosition.y < OFF_SCREEN_TOP));
         }
 
         /// <summary>A carousel shows only the element its content is centred on.</summary>

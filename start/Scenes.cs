@@ -129,7 +129,7 @@ namespace Game
             Stage.Add<App>("App");
             SkinManager skins = Stage.Object("SkinManager").AddComponent<SkinManager>();
             skins.Skins = Skins;
-            Stage.Add<UISkinNotification>("SkinNotification");
+            SkinNotification();
             GameModeManager modes = Stage.Object("GameModeManager").AddComponent<GameModeManager>();
             modes.references.defaultMode = Modes[0];
             modes.references.gameModes = Modes;
