@@ -178,7 +178,7 @@ public class Hole : MonoBehaviour
 
     /// <summary>
     /// The hole disappears (nothing falls in, it can neither eat nor be eaten). With respawn
-    /// (Timer mode) it comes back RESPAWN_DELAY seconds later, and the local player sees the death
+    /// (Timer mode) it comes back RESPAWN_DELAY seconds later on a spawn position, and the local player sees the death
     /// panel meanwhile; without, it is out for good (Battle Royale).
     /// </summary>
     public void Die(bool respawn)
@@ -196,8 +196,13 @@ public class Hole : MonoBehaviour
         Invoke(nameof(Respawn), RESPAWN_DELAY);
     }
 
+    /// <summary>
+    /// Back at a random spawn position of the map, away from the hole that killed it.
+    /// </summary>
     private void Respawn()
     {
+        Transform[] positions = Map.Instance.GetSpawnPoints(UnityEngine.Random.Range(0, Map.Instance.spawnPoints.Length));
+        transform.position = positions[UnityEngine.Random.Range(0, positions.Length)].position;
         _isDead = false;
         references.sizeTransform.gameObject.SetActive(true);
 
