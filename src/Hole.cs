@@ -178,8 +178,8 @@ public class Hole : MonoBehaviour
 
     /// <summary>
     /// The hole disappears (nothing falls in, it can neither eat nor be eaten). With respawn
-    /// (Timer mode) it comes back RESPAWN_DELAY seconds later on a spawn position, and the local player sees the death
-    /// panel meanwhile; without, it is out for good (Battle Royale).
+    /// (Timer mode) it comes back on a spawn position RESPAWN_DELAY seconds later, and the local
+    /// player sees the death panel meanwhile; without, it is out for good (Battle Royale).
     /// </summary>
     public void Die(bool respawn)
     {
