@@ -71,7 +71,7 @@ namespace Game
             return go;
         }
 
-        /// <summary>What every mode's scene holds: the camera following the hole, transparency, the banner.</summary>
+        /// <summary>What every mode's scene holds: the camera following the hole, transparency, the skins and their banner.</summary>
         private static void BuildGameScene()
         {
             GameObject camera = Stage.Object("Main Camera");
@@ -84,7 +84,7 @@ namespace Game
             cameraManager.references.follow.heightDamping = 3;
             Stage.Fill(cameraManager);
             Stage.Add<TransparencyManager>("TransparencyManager");
-            SkinNotification();
+            SkinManagement();
         }
 
         /// <summary>The banner: each panel slides down into view with its parts and back up out of it.</summary>

@@ -123,13 +123,18 @@ namespace Game
             return mode;
         }
 
+        /// <summary>Each scene's skin list and skin banner.</summary>
+        private static void SkinManagement()
+        {
+            Stage.Object("SkinManager").AddComponent<SkinManager>().Skins = Skins;
+            SkinNotification();
+        }
+
         /// <summary>The managers that live across scenes (their Awake keeps the first one).</summary>
         private static void BuildManagers()
         {
             Stage.Add<App>("App");
-            SkinManager skins = Stage.Object("SkinManager").AddComponent<SkinManager>();
-            skins.Skins = Skins;
-            SkinNotification();
+            SkinManagement();
             GameModeManager modes = Stage.Object("GameModeManager").AddComponent<GameModeManager>();
             modes.references.defaultMode = Modes[0];
             modes.references.gameModes = Modes;
