@@ -91,7 +91,7 @@ public class NetworkGameManager : NetworkBehaviour
         {
             // Bots receive the same shuffled position list, so they can use the positions left
             // after the players.
-            // MAIN: the mode's GameManager spawns its bots while loading (GameInit).
+            // The mode's GameManager spawns its bots while it loads (GameInit).
         }
 
         // Set last so this runs once, even though the game start flag may lag behind.

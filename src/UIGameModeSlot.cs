@@ -48,7 +48,8 @@ public class UIGameModeSlot : MonoBehaviour
 
 	public void CALLBACK_BUTTON_OnClick()
 	{
-		GameModeManager.Instance.SetLastMode(_datas.GameMode.ToString()); HomeManager.Instance.OnChangeGameMode();
+		GameModeManager.Instance.SetLastMode(_datas.GameMode.ToString());
+		HomeManager.Instance.OnChangeGameMode();
 	}
 }
 

@@ -83,7 +83,14 @@ public class UIRewardedVideo : MonoBehaviour
     {
         App.Instance.enableBigStart = bigger;
         HideRV();
-        if (bigger) HomeManager.Instance.PlayBigger(); else HomeManager.Instance.Play();
+        if (bigger)
+        {
+            HomeManager.Instance.PlayBigger();
+        }
+        else
+        {
+            HomeManager.Instance.Play();
+        }
     }
 
     #endregion

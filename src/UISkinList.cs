@@ -316,7 +316,8 @@ public class UISkinList : MonoBehaviour
         // the check.
         if (PlayerData.Instance.IsSkinUnlocked(index) || DebugManager.Instance.TestModeEnabled) {
             SetSelectedSkin(index);
-            App.Instance.currentSkinIndex = index; HomeManager.Instance.OnChangeSkin();
+            App.Instance.currentSkinIndex = index;
+            HomeManager.Instance.OnChangeSkin();
             Hide();
         }
     }
