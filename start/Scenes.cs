@@ -45,7 +45,7 @@ namespace Game
             {
                 Mode("Timer", "TIMER", new Color(1f, 0.8f, 0f), true, "{0}: {1}"),
                 Mode("BattleRoyale", "BR", new Color(0.9f, 0.2f, 0.3f), false, "{0}: {1}"),
-                Mode("SpeedRun", "SPEED", new Color(0.2f, 0.7f, 1f), true, "{0}: {1}%"),
+                Mode("SpeedRun", "SPEED", new Color(0.2f, 0.7f, 1f), true, "{0}: {1:0.00}%"),
             };
 
             MapParameters city = ScriptableObject.CreateInstance<MapParameters>();

@@ -25,7 +25,7 @@ namespace Tests
             Assert.Contains("xpText: 10/40", screen);
             Assert.Contains("pseudoField: Ann (#FFDA33)", screen);
             Assert.Contains("playText: PLAY (#33B2FF)", screen);
-            Assert.Contains("bestScoreText: Best: 42.5% (#33B2FF)", screen);
+            Assert.Contains("bestScoreText: Best: 42.50% (#33B2FF)", screen);
             Assert.Contains("skinContainer: [Skin 3]", screen);
         }
 
@@ -105,7 +105,7 @@ namespace Tests
         {
             string screen = Run("tap OpenGameModes", "wait 1", "swipe scrollView -400", "tap SelectMode 2", "tap CloseGameModes", "wait 1");
             Assert.Contains("playText: PLAY (#33B2FF)", screen);
-            Assert.Contains("bestScoreText: Best: 0% (#33B2FF)", screen);
+            Assert.Contains("bestScoreText: Best: 0.00% (#33B2FF)", screen);
             Assert.Equal("SpeedRun", PlayerPrefs.GetString(PlayerData.PLAYER_PREFS_LAST_MODE));
         }
 

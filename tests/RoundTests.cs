@@ -73,11 +73,15 @@ namespace Tests
         {
             Play(2);
             Assert.Contains("currentScoreText: ", Run("stick 0.5 0", "wait 20"));
-            string end = Run("wait 110");
+            // The hole stops; 8 of 21 objects is 38.095...%, where rounding and truncating differ.
             hole.speedrungame.GameManager manager = hole.speedrungame.GameManager.InstanceMode;
-            Assert.Contains($"progressionText: {manager.Score * 100:0.00}%", end);
-            Assert.Equal(manager.ScorePercent, PlayerData.Instance.GetBestScore("SpeedRun"), 2);
-            Assert.Contains("playText: PLAY", Continue(end));
+            Run("stick 0 0", "wait 5");
+            Game.Stage.Set(manager, "_fallingObjectCount", 21);
+            Game.Stage.Set(manager, "_capturedCount", 8);
+            string end = Run("wait 105");
+            Assert.Contains("progressionText: 38.10%", end);
+            Assert.Equal(38.1f, PlayerData.Instance.GetBestScore("SpeedRun"));
+            Assert.Contains("bestScoreText: Best: 38.10%", Continue(end));
         }
 
         [Fact]

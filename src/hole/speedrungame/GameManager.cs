@@ -39,10 +39,10 @@ namespace hole.speedrungame
         public float Score => (float) Mathf.Min(_capturedCount, _fallingObjectCount) / Mathf.Max(1, _fallingObjectCount);
         
         /// <summary>
-        /// Swallowed share in percent, truncated to two decimals as the best score is kept and
-        /// shown: 1 of 3 objects gives 33.33.
+        /// Swallowed share in percent, rounded to two decimals as the end screen shows it
+        /// ("{0:0.00}" rounds the float's 7 digits half away from zero): 2 of 3 objects gives 66.67.
         /// </summary>
-        public float ScorePercent => Mathf.Floor(Mathf.Min(_capturedCount, _fallingObjectCount) * 10000f / Mathf.Max(1, _fallingObjectCount)) / 100f;
+        public float ScorePercent => (float) Math.Round((decimal) (Score * 100), 2, MidpointRounding.AwayFromZero);
         
         protected override void Awake ()
         {
