@@ -141,18 +141,18 @@ namespace Tests
         public void KillsWithinTheCooldownMakeAStreak()
         {
             Play(0, 7);
-            Holes[0].SetLevel(3);
-            Assert.Contains("killText: Kill! +5", Kill(Holes[1]));
-            Run("wait 0.5");
-            Assert.Contains("killText: Double kill! +5", Kill(Holes[2]));
-            // While it waits, the player stands off the spawn points the victims come back on,
-            // and the other holes stand still far from it.
+            // The player stands off the spawn points the victims come back on, and the other
+            // holes stand still far from it.
             Holes[0].transform.position = Vector3.zero;
             foreach (Hole other in Holes.Skip(1))
             {
                 other.GetComponent<HoleController>().enabled = false;
                 other.transform.position = new Vector3(0, 0, 40);
             }
+            Holes[0].SetLevel(3);
+            Assert.Contains("killText: Kill! +5", Kill(Holes[1]));
+            Run("wait 0.5");
+            Assert.Contains("killText: Double kill! +5", Kill(Holes[2]));
             Run($"wait {hole.defaultgame.GameManager.GAME_KILL_COOLDOWN + 1}");
             string screen = Kill(Holes[3]);
             Assert.Contains("killText: Kill! +5", screen);
