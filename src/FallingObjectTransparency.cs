@@ -73,9 +73,12 @@ public class FallingObjectTransparency : MonoBehaviour
 		var transparentRends = instance.GetComponentsInChildren<Renderer>();
 		_transparentRenderers.AddRange(transparentRends);
 
-		// set all transparent renderes to transparent material
+		// set all transparent renderes to transparent material, hidden until SetTransparent(true)
 		foreach (var transparentRend in transparentRends)
-			transparentRend.material = TransparencyManager.Instance.TransparentMaterial;		
+		{
+			transparentRend.material = TransparencyManager.Instance.TransparentMaterial;
+			transparentRend.enabled = false;
+		}
 	}
 
 	public void SetTransparent(bool state)

@@ -112,7 +112,8 @@ public class HomeLevel : MonoBehaviour
 
     /// <summary>
     /// Fills the old bar to full, opens the popup, then restarts the bar from empty in the new
-    /// rank's look. parameters is the rank just left; nextParameters is the new target.
+    /// rank's look. parameters is the new rank's entry, whose xpRequired the old bar fills to;
+    /// nextParameters is the new target.
     /// </summary>
     public void LevelUpRank(int rank, int xp, RankManager.RankParameters parameters, RankManager.RankParameters nextParameters)
     {
@@ -135,13 +136,14 @@ public class HomeLevel : MonoBehaviour
                                                   parameters.xpRequired);
 
                       // The popup opens before the bar is reset, so the full bar is what sits
-                      // behind it as it appears.
-                      ShowRankUpPopup(parameters, nextParameters);
+                      // behind it as it appears. Its medals go from the rank left to the new one.
+                      ShowRankUpPopup(RankManager.Instance.GetRankParameters(rank - 2), parameters);
                       
                       xpBarImage.fillAmount = 0f;
 
-                      xpBarImage.color = nextParameters.mainColor;
-                      rankImage.sprite = nextParameters.icon;
+                      // The new rank's own entry, as SetRank shows it.
+                      xpBarImage.color = parameters.mainColor;
+                      rankImage.sprite = parameters.icon;
 
                       // Animates from fill 0 up to the xp carried over, against the new rank's
                       // xpRequired. It also restarts the points text fade, which the DOKill below

@@ -79,9 +79,9 @@ public class HomeSkinSlot : SnapScrollViewElement {
          // behind.
          canvas.sortingOrder = 10;
 
-         // The popup is only reopened when hidden, which avoids restarting the pop each time the
-         // highlight is refreshed.
-         if (_achievement && !achievementObject.activeSelf) {
+         // The popup is only reopened when hidden or collapsing, which avoids restarting the pop
+         // each time the highlight is refreshed.
+         if (_achievement && (!achievementObject.activeSelf || _achievementPopupTween != null)) {
             achievementObject.SetActive(true);
             _achievementPopupTween.Kill();
             _achievementPopupTween = null;

@@ -11,14 +11,19 @@ public class PlatformObjectEnabler : MonoBehaviour
     private void Awake()
     {
         // Applied once in Awake; later changes to the arrays have no effect.
+#if UNITY_IOS
+        bool isIOS = true;
+#else
+        bool isIOS = false;
+#endif
         foreach (var obj in iOSObjects)
         {
-            obj.SetActive(false);
+            obj.SetActive(isIOS);
         }
         
         foreach (var obj in androidObjects)
         {
-            obj.SetActive(true);
+            obj.SetActive(!isIOS);
         }
     }
 }

@@ -43,10 +43,9 @@ public class RespawnableFallingObject : FallingObjectBehaviour
         // Clearing the flag makes the object capturable and targetable again.
         _isDestroyed = false;
 
-        // Restores local pose from values saved as world pose, so these match only while the
-        // parent sits at the origin unrotated.
-        _cachedTransform.localPosition = _savedPosition;
-        _cachedTransform.localRotation = _savedRotation;
+        // Restores the world pose saved at Start.
+        _cachedTransform.position = _savedPosition;
+        _cachedTransform.rotation = _savedRotation;
 
         // Zeroing velocities stops momentum from the fall carrying it off after reset.
         var rb = GetComponentInChildren<Rigidbody>();

@@ -100,7 +100,8 @@ public class UIMapElement : MonoBehaviour
 
         if (s)
         {
-            references.focusFilter.color = Color.white;
+            // Transparent, the focused value TweenFocus fades to.
+            references.focusFilter.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
             if (HoleLobbyManager.Instance.MapUnlock != HoleLobbyManager.MapUnlockMode.DevelopmentMode &&
                 !PlayerData.Instance.IsMapUnlocked(_currentParameters.id))
             {

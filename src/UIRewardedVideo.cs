@@ -25,6 +25,14 @@ public class UIRewardedVideo : MonoBehaviour
 
     #region Core methods
 
+    private Color _fadeColor;
+
+    private void Awake()
+    {
+        // The fade as set in the editor; HideRV leaves it transparent.
+        _fadeColor = references.fadeImage.color;
+    }
+
     public void ShowRV()
     {
         references.rvObject.SetActive(true);
@@ -34,6 +42,7 @@ public class UIRewardedVideo : MonoBehaviour
         references.yesButton.interactable = false;
         references.noButton.interactable = false;
         // From() makes the fade animate from transparent up to the alpha set in the editor.
+        references.fadeImage.color = _fadeColor;
         references.fadeImage.DOFade(0, 0.3f).From();
         references.rvPopup.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).OnComplete(() =>
         {

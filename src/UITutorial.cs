@@ -16,6 +16,7 @@ public class UITutorial : MonoBehaviour
     public void Show()
     {
         content.gameObject.SetActive(true);
+        content.alpha = 1;
         
         // Stays visible for 4 s, then fades out over 0.3 s.
         content.DOFade(0, .3f).SetDelay(4);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -40,9 +41,10 @@ namespace Tests
             RankManager.Instance.AddXpReward(15);
             SceneManager.LoadScene(0);
             string screen = Run("wait 2");
-            Assert.Contains("rankUpMedal: [Rank 1]", screen);
-            Assert.Contains("rankUpNextMedal: [Rank 2]", screen);
+            Assert.Contains("rankUpMedal: [Rank 0]", screen);
+            Assert.Contains("rankUpNextMedal: [Rank 1]", screen);
             Assert.Contains("xpText: 5/40", screen);
+            Assert.Contains("rankImage: [Rank 1]", screen);
             Assert.DoesNotContain("rankUpNextMedal", Run("tap rankUpButton", "wait 0.5"));
         }
 
@@ -65,6 +67,9 @@ namespace Tests
             Assert.DoesNotContain("[New skin]", screen);
             Assert.Contains("skinImage: [Skin 10]", screen);
             Assert.Contains("progressionText: 5 / 5", screen);
+            // Back on the slot while its achievement panel collapses: the panel opens again.
+            Run("swipe scrollView -200", "wait 0.1", "swipe scrollView 200", "wait 1");
+            Assert.True(Object.FindObjectsOfType<HomeSkinSlot>().Single(s => s.transform.localScale == Vector3.one).achievementObject.activeSelf);
             screen = Run("tap selectSkinButton", "tap CloseSkins", "wait 1");
             Assert.Contains("skinContainer: [Skin 10]", screen);
             Assert.Contains("pseudoField: Player (#33FFC7)", screen);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityStandardAssets.Utility;
 using Xunit;
 
 namespace Tests
@@ -42,6 +43,10 @@ namespace Tests
             Hole player = BaseGameManager.Instance.CurrentHole;
             Stick(Vector3.zero - player.transform.position);
             Assert.Contains("timeText: 01:", Run("wait 20"));
+            // The tutorial has faded out; shown again, it is opaque.
+            UITutorial tutorial = hole.defaultgame.UIManager.Instance.references.tutorial;
+            tutorial.Show();
+            Assert.Equal(1f, tutorial.content.alpha);
             Holes[1].AddPoints(200000);
             player.AddPoints(100000);
             string end = Run("wait 110");
@@ -108,6 +113,9 @@ namespace Tests
             Assert.Equal(51, Holes.Sum(h => h.Points));
             Assert.Contains("floatingText(Clone): +23", screen);
             Assert.Contains("levelUpText: Size up!", screen);
+            SmoothFollow follow = CameraManager.Instance.references.follow;
+            float ratio = (Holes[0].Level - 1) / 19f;
+            Assert.Equal((Mathf.Lerp(13, 175, ratio), Mathf.Lerp(16, 130, ratio)), (follow.distance, follow.height));
         }
 
         private static void Drop(FallingObjectBehaviour person, Hole hole, int points)
@@ -201,6 +209,8 @@ namespace Tests
             Assert.Contains("rewardText: 10", end);
             Assert.Contains($"{big.Pseudo}</color>", end);
             Assert.Equal(10, PlayerData.Instance.Xp);
+            // The ranking still updates with three holes left and the player gone.
+            hole.battleroyalegame.GameManager.InstanceMode.UpdateRanking();
 
             Restart();
             Play(1, 3);
@@ -212,6 +222,9 @@ namespace Tests
             Assert.Contains("rankText: 1st", end);
             Assert.Contains("rewardText: 30", end);
             Assert.DoesNotContain("killerText", end);
+            // A killer set after a round without one shows the line again.
+            hole.battleroyalegame.UIManager.Instance.GameOverComponent.SetKiller(Holes[0]);
+            Assert.Contains("killerText: Eaten by", Run());
 
             Restart();
             Play(1, 3);

@@ -94,11 +94,11 @@ namespace hole.battleroyalegame {
       }
 
       public void SetKiller(Hole killer) {
-         // A null killer hides the line. A non-null one sets the text but does not reactivate it,
-         // so an earlier hide persists.
+         // A null killer hides the line; a non-null one shows it again with the killer's name.
          if (killer == null) {
             killerText.gameObject.SetActive(false);
          } else {
+            killerText.gameObject.SetActive(true);
             // The name is tinted with the killer skin's main colour through rich text.
             killerText.text = string.Format(LocalizationManager.GetTranslation("TXT_GAME_EATEN_BY"), string.Format("<color=#{0}>{1}</color>", ColorUtils.ColorToHex(killer.CurrentSkinParameters.mainColor), killer.Pseudo));            
          }

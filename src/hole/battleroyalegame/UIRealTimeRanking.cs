@@ -57,11 +57,11 @@ namespace hole.battleroyalegame
 			else
 			{
 				// Local player is outside the top five, so the extra slot compares them with the
-				// fifth entry; this needs at least five holes in the list.
+				// fifth entry, or the last one in a shorter list.
 				references.localPlayerSlot.gameObject.SetActive(true);
 
 				Hole hole = GameManager.Instance.CurrentHole;
-				Hole higherPlayer = nextRankingHoles[4];
+				Hole higherPlayer = nextRankingHoles[Mathf.Min(4, nextRankingHoles.Count - 1)];
 
                 references.localPlayerSlot.SetHole(hole);
 				
