@@ -98,9 +98,9 @@ public abstract class BaseGameManager : MonoBehaviour
                 new UISkinNotification.NotificationContentAnimal(animalName, comptagePourcentNotif));
         }
         
-        // Runs before AddCapturedAnimal, so Zoo receives the count without this capture.
-        AchievementManager.Instance.SetPersistentData(AchievementKeys.Zoo, PlayerData.Instance.GetCapturedAnimalsCount());
+        // Zoo receives the count with this capture.
         PlayerData.Instance.AddCapturedAnimal(animalId);
+        AchievementManager.Instance.SetPersistentData(AchievementKeys.Zoo, PlayerData.Instance.GetCapturedAnimalsCount());
     }
 
     public void CheckEndGameAchievements()

@@ -11,7 +11,8 @@ public class BotBattleRoyale : BotHoleController
 
     /// <summary>
     /// Number of bots whose targetHole is currently the player's hole. Every path that sets or
-    /// clears such a target must adjust it, or the cap in FindClosestHole drifts.
+    /// clears such a target must adjust it, or the cap in FindClosestHole drifts. Each Battle
+    /// Royale round starts it again at 0 as it spawns its bots.
     /// </summary>
     public static int nbTargetPlayer = 0;
 

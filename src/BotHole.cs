@@ -51,9 +51,7 @@ public class BotHole : MonoBehaviour
 		{
 			Vector3 move = Vector3.MoveTowards(_cachedTransform.position, farTarget.position, Time.deltaTime * _hole.Speed * _sensitivity);
 			move.y = _cachedTransform.position.y;
-			// Passes the new position rather than a direction, unlike the subclasses, which pass
-			// move minus the current position.
-			SetDirection(move);
+			SetDirection(move - _cachedTransform.position);
 			_cachedTransform.position = move;
 
 			if (changeTargetTimer - Time.time < 0)

@@ -46,6 +46,7 @@ public class BotTimerEasy : BotHoleController
                 target = FindFurthestTarget();
                 if (target != null)
                 {
+                    targetObject = target.GetComponent<FallingObjectBehaviour>();
                     changeTargetTimer = Time.time + Random.Range(5f, 10f);
                     runAway = true;
                 }

@@ -120,6 +120,7 @@ public class BotTimerExtreme : BotHoleController
 				target = FindFurthestTarget();
 				if (target != null)
 				{
+					targetObject = target.GetComponent<FallingObjectBehaviour>();
 					changeTargetTimer = Time.time + Random.Range(2.0f, 5.0f);
 					runAway = true;
 				}

@@ -129,13 +129,15 @@ public class UIPlayerRank : MonoBehaviour
         PlayerManager.PlayerRankInfos pri2 = PlayerManager.Instance.RankInfos[PlayerManager.Instance.RankInfos.Length - 1];
 
         references.xpText.text = "MAX";
+        // The medal is replaced below before the fill ends, so the popup takes the old one now.
+        Sprite oldMedal = references.medalImage.sprite;
         // The popup fires only if the bar was below full, so repeated calls at MAX do not show it
         // again.
         if (references.xpBar.fillAmount < 1f)
         {
             references.xpBar.DOFillAmount(1f, 0.3f).OnComplete(() =>
             {
-                ShowRankUp(references.medalImage.sprite, pri2.medal);
+                ShowRankUp(oldMedal, pri2.medal);
 
                 AnalyticsManager.LogRankUnlocked(PlayerManager.Instance.RankInfos.Length - 1);
             });

@@ -139,7 +139,9 @@ public class UISkinList : MonoBehaviour
         if (selectedElement.gameObject.activeSelf) {
             references.scrollSnap.MoveToIndex(selectedElement.transform.GetSiblingIndex());
         }
-        // Starts flat and springs open vertically. Hide runs the reverse.
+        // Starts flat and springs open vertically. Hide runs the reverse, whose end would
+        // deactivate the list, so it is killed.
+        transform.DOKill();
         transform.localScale = new Vector3(1, 0, 1);
         transform.DOScaleY(1, 0.3f).SetEase(Ease.OutBack);
         _isShown = true;
@@ -162,8 +164,7 @@ public class UISkinList : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes a list position. CALLBACK_BUTTON_SelectSkin passes a skinIndex, so the two only agree
-    /// when skinIndex equals list order.
+    /// Takes a list position, not a skinIndex.
     /// </summary>
     public void SetSelectedSkin(int index) {
         for (int i = 0; i < _currentSkins.Count; i++) {
@@ -315,7 +316,7 @@ public class UISkinList : MonoBehaviour
         // The scroll position is converted to a skinIndex before the unlock check. Test mode skips
         // the check.
         if (PlayerData.Instance.IsSkinUnlocked(index) || DebugManager.Instance.TestModeEnabled) {
-            SetSelectedSkin(index);
+            SetSelectedSkin(SkinManager.Instance.Skins.FindIndex(s => s.skinIndex == index));
             App.Instance.currentSkinIndex = index;
             HomeManager.Instance.OnChangeSkin();
             Hide();

@@ -54,10 +54,11 @@ namespace hole.battleroyalegame
 
 			InstanceMode = this;
 
-			// Avoid wrong initialization
+			// Avoid wrong initialization: disabled, this manager's Start does not run GameInit
 			if(App.Instance == null)
 			{
 				SceneManager.LoadScene(0);
+				enabled = false;
 				return;
 			}
 		}
@@ -240,6 +241,9 @@ namespace hole.battleroyalegame
 			else {
 				names = StringDatabase.LIST_NAME.Split(',');
 			}
+
+			// The bots of an earlier round chase no one any more.
+			BotBattleRoyale.nbTargetPlayer = 0;
 
 			// Bots use ids 1 to 19; id 0 is the local player, and the dictionary depends on these
 			// ids being unique.

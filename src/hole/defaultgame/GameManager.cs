@@ -41,11 +41,12 @@ namespace hole.defaultgame
             base.Awake ();
             InstanceMode = this;
 
-            // Without the App singleton the round cannot be set up, so scene 0 is loaded instead.
-            // Start still runs GameInit on this object unless the scene unload destroys it first.
+            // Without the App singleton the round cannot be set up, so scene 0 is loaded instead,
+            // and this manager is disabled so that its Start does not run GameInit.
             if (App.Instance == null)
             {
                 SceneManager.LoadScene(0);
+                enabled = false;
                 return;
             }
         }

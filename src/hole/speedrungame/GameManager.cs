@@ -49,10 +49,12 @@ namespace hole.speedrungame
             base.Awake ();
             InstanceMode = this;
 
-            // Without the App singleton the round cannot be set up, so scene 0 is loaded instead.
+            // Without the App singleton the round cannot be set up, so scene 0 is loaded instead,
+            // and this manager is disabled so that its Start does not run GameInit.
             if (App.Instance == null)
             {
                 SceneManager.LoadScene(0);
+                enabled = false;
                 return;
             }
         }
