@@ -6,21 +6,20 @@ public class HoleGreenScreen : MonoBehaviour
 
     private void Start()
     {
-        Hole componentInParent = GetComponentInParent<Hole>();
+        Hole hole = GetComponentInParent<Hole>();
         // With no Hole above, the search starts two levels up instead.
-        Transform transform = base.transform.parent.parent;
-        if ((bool)componentInParent)
+        Transform root = transform.parent.parent;
+        if (hole)
         {
-            transform = componentInParent.transform;
+            root = hole.transform;
         }
-        Transform[] componentsInChildren = transform.GetComponentsInChildren<Transform>();
-        foreach (Transform transform2 in componentsInChildren)
+        foreach (Transform child in root.GetComponentsInChildren<Transform>())
         {
             // Only meshes with these exact names get the material; renamed meshes are skipped.
-            if (transform2.name == "PipeInner32FacesFlipped" || transform2.name == "Inner" || transform2.name == "InnerThickness")
+            if (child.name == "PipeInner32FacesFlipped" || child.name == "Inner" || child.name == "InnerThickness")
             {
                 // Assigning .material creates a per-renderer material instance.
-                transform2.GetComponentInChildren<MeshRenderer>().material = mat;
+                child.GetComponentInChildren<MeshRenderer>().material = mat;
             }
         }
     }

@@ -23,17 +23,16 @@ public class HoleSkin : MonoBehaviour
     private void Start()
     {
         // Rotation is applied to the parent, overwriting any value set in the inspector.
-        _skinTransform = base.transform.parent;
+        _skinTransform = transform.parent;
     }
 
     public void StartFX()
     {
         if (_fx.Length != 0)
         {
-            ParticleSystem[] fx = _fx;
-            for (int i = 0; i < fx.Length; i++)
+            for (int i = 0; i < _fx.Length; i++)
             {
-                fx[i].Play();
+                _fx[i].Play();
             }
         }
     }
@@ -42,10 +41,9 @@ public class HoleSkin : MonoBehaviour
     {
         if (_fx.Length != 0)
         {
-            ParticleSystem[] fx = _fx;
-            for (int i = 0; i < fx.Length; i++)
+            for (int i = 0; i < _fx.Length; i++)
             {
-                fx[i].Stop();
+                _fx[i].Stop();
             }
         }
     }
@@ -54,8 +52,7 @@ public class HoleSkin : MonoBehaviour
     {
         if (_sprites.Length != 0)
         {
-            SpriteRenderer[] sprites = _sprites;
-            foreach (SpriteRenderer spriteRenderer in sprites)
+            foreach (SpriteRenderer spriteRenderer in _sprites)
             {
                 spriteRenderer.color = c;
             }
@@ -72,25 +69,24 @@ public class HoleSkin : MonoBehaviour
     /// </summary>
     public virtual void SetSize(float sRatio)
     {
-        if ((bool)_tubeTransform)
+        if (_tubeTransform)
         {
             // Tube height grows from 1 to 20 times; at sRatio 0.5 it is 10.5.
             _tubeTransform.localScale = new Vector3(1f, Mathf.Lerp(1f, 20f, sRatio), 1f);
         }
-        if ((bool)_upperTransform)
+        if (_upperTransform)
         {
             _upperTransform.localPosition = Vector3.Lerp(new Vector3(0f, 0.2f, 0f), new Vector3(0f, 2.6f, 0f), sRatio);
         }
         if (_particlesTransform.Length != 0)
         {
-            float num = Mathf.Lerp(1f, 20f, sRatio);
-            Transform[] particlesTransform = _particlesTransform;
-            foreach (Transform obj in particlesTransform)
+            float particleScale = Mathf.Lerp(1f, 20f, sRatio);
+            foreach (Transform particle in _particlesTransform)
             {
                 // Killing running tweens stops repeated size changes from stacking.
-                obj.DOKill();
+                particle.DOKill();
                 // The 0.2 second OutBack tween overshoots briefly before settling.
-                obj.DOScale(new Vector3(num, num, num), 0.2f).SetEase(Ease.OutBack);
+                particle.DOScale(new Vector3(particleScale, particleScale, particleScale), 0.2f).SetEase(Ease.OutBack);
             }
         }
         if (_transformsToScale.Length == 0)
@@ -98,12 +94,11 @@ public class HoleSkin : MonoBehaviour
             return;
         }
         // These parts stretch on Y only, from 2 to 40; at sRatio 0.25 that is 11.5.
-        float num2 = Mathf.Lerp(2f, 40f, sRatio);
-        Transform[] transformsToScale = _transformsToScale;
-        foreach (Transform obj2 in transformsToScale)
+        float yScale = Mathf.Lerp(2f, 40f, sRatio);
+        foreach (Transform part in _transformsToScale)
         {
-            obj2.DOKill();
-            obj2.DOScale(new Vector3(1f, num2, 1f), 0.2f).SetEase(Ease.OutBack);
+            part.DOKill();
+            part.DOScale(new Vector3(1f, yScale, 1f), 0.2f).SetEase(Ease.OutBack);
         }
     }
 }

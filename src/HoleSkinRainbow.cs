@@ -33,7 +33,7 @@ public partial class HoleSkinRainbow : MonoBehaviour
             localScales[i] = transform.localScale;
         }
         // CancelWith stops the coroutine when this GameObject is destroyed.
-        Timing.RunCoroutine(RainbowCoroutine().CancelWith(base.gameObject));
+        Timing.RunCoroutine(RainbowCoroutine().CancelWith(gameObject));
     }
 
     private IEnumerator<float> RainbowCoroutine()

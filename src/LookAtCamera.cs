@@ -10,7 +10,7 @@ public class LookAtCamera : MonoBehaviour
     {
         // Camera.main is read once; a camera created or swapped later is not followed.
         mainCamera = Camera.main.transform;
-        myTransform = base.transform;
+        myTransform = transform;
     }
 
     private void LateUpdate()
