@@ -159,17 +159,17 @@ public class PlayerData : MonoBehaviour {
 		string tmpUnlockedSkins = PlayerPrefs.GetString (PLAYER_PREFS_UNLOCKED_SKINS, string.Empty);
 		// An empty stored string splits into one empty entry, so the list always holds at least
 		// one item after loading.
-		string[] tmpArray = tmpUnlockedSkins.Split (new char[] { ';' });
+		string[] unlockedSkinIds = tmpUnlockedSkins.Split (new char[] { ';' });
 		_unlockedSkinsArray.Clear ();
-		foreach (string xpItemDat in tmpArray) {
-			_unlockedSkinsArray.Add (xpItemDat);
+		foreach (string skinId in unlockedSkinIds) {
+			_unlockedSkinsArray.Add (skinId);
 		}
 
 		string tmpUnlockedMaps = PlayerPrefs.GetString (PLAYER_PREFS_UNLOCKED_MAPS, string.Empty);
-		string[] xtmpArray = tmpUnlockedMaps.Split (new char[] { ';' });
+		string[] unlockedMapIds = tmpUnlockedMaps.Split (new char[] { ';' });
 		_unlockedMapArray.Clear ();
-		foreach (string xtmpXpItemDat in xtmpArray) {
-			_unlockedMapArray.Add (xtmpXpItemDat);
+		foreach (string mapId in unlockedMapIds) {
+			_unlockedMapArray.Add (mapId);
 		}
 
 		// Read after the unlocked list is rebuilt, so the check sees loaded data; otherwise it
@@ -187,9 +187,9 @@ public class PlayerData : MonoBehaviour {
 			// Keys are map id plus mode name, e.g. "City" and Timer give "CityTimer".
 			string mapIDMode = string.Format ("{0}{1}", "City", HoleLobbyManager.GameMode.Timer);
 			if (_bestScoreMaps.ContainsKey (mapIDMode)) {
-				_bestScoreMaps [mapIDMode] = (float)_bestScoreTimer;
+				_bestScoreMaps [mapIDMode] = _bestScoreTimer;
 			} else {
-				_bestScoreMaps.Add (mapIDMode, (float)_bestScoreTimer);
+				_bestScoreMaps.Add (mapIDMode, _bestScoreTimer);
 			}
 			mapIDMode = string.Format ("{0}{1}", "City", HoleLobbyManager.GameMode.SpeedRun);
 			if (_bestScoreMaps.ContainsKey (mapIDMode)) {
@@ -200,15 +200,15 @@ public class PlayerData : MonoBehaviour {
 
 		} else {			
 			string tmpBestScoreMaps = PlayerPrefs.GetString (PLAYER_PREFS_BEST_SCORE_MAPS, string.Empty);
-			string[] xxtmpArray = tmpBestScoreMaps.Split (new char[] { ';' });
-			foreach (string xtmpXpItemDat in xxtmpArray) {
+			string[] bestScoreEntries = tmpBestScoreMaps.Split (new char[] { ';' });
+			foreach (string entry in bestScoreEntries) {
 				// Skips the empty piece after the trailing ';' that SaveData writes.
-				if (!xtmpXpItemDat.Contains ("_")) {
+				if (!entry.Contains ("_")) {
 					continue;
 				}
 
 				// Entries have the form key_score, e.g. "CitySpeedRun_42.5".
-				string[] mapModeBestScore = xtmpXpItemDat.Split (new char[] { '_' });
+				string[] mapModeBestScore = entry.Split (new char[] { '_' });
 				if (_bestScoreMaps.ContainsKey (mapModeBestScore [0])) {
 					_bestScoreMaps [mapModeBestScore [0]] = float.Parse( mapModeBestScore [1]);
 				} else {
