@@ -13,6 +13,6 @@ public class ChangeAdsMaterial : MonoBehaviour
     {
         MeshRenderer _mesh = GetComponent<MeshRenderer>();
         // Renderer.materials returns instanced copies, so the shared material stays untouched.
-        _mesh.materials[materialIndex].mainTexture = adTextures[(int)Random.Range(0, adTextures.Length)];
+        _mesh.materials[materialIndex].mainTexture = adTextures[Random.Range(0, adTextures.Length)];
     }
 }

@@ -12,7 +12,7 @@ public partial class ChangeMaterialColor : MonoBehaviour
         // Green-hole mode overrides the configured color with pure green.
         if (HoleLobbyManager.Instance.EnableGreenHole && changeWithDebug)
         {
-            SetColor(new Color(0f, 1f, 0f, 1f));
+            SetColor(Color.green);
             return;
         }
         SetColor(color);
@@ -22,9 +22,9 @@ public partial class ChangeMaterialColor : MonoBehaviour
     {
         // A property block changes the color per renderer without creating a material instance.
         MaterialPropertyBlock materialPropertyBlock = new MaterialPropertyBlock();
-        Renderer component = GetComponent<Renderer>();
-        component.GetPropertyBlock(materialPropertyBlock);
+        Renderer rend = GetComponent<Renderer>();
+        rend.GetPropertyBlock(materialPropertyBlock);
         materialPropertyBlock.SetColor("_Color", c);
-        component.SetPropertyBlock(materialPropertyBlock);
+        rend.SetPropertyBlock(materialPropertyBlock);
     }
 }

@@ -161,7 +161,7 @@ public class UISkinListElement : MonoBehaviour
                     // Fill is state divided by objective, e.g. 3 / 10 = 0.3. A zero objective
                     // gives a non-finite fill.
                     references.progressionBarImage.fillAmount = (float) _achievement.GetCurrentState() /
-                                                                (float) _achievement.GetObjective();
+                                                                _achievement.GetObjective();
                     references.progressionText.text = $"{_achievement.GetCurrentState()} / {_achievement.GetObjective()}";
                     
                     references.progressionBarImage.color = _parameters.mainColor;

@@ -470,7 +470,7 @@ namespace hole.battleroyalegame
 			// Also a win once every remaining hole has reached level 20.
 			foreach(Hole hole in _currentHoles)
 			{
-				if(hole.Level < 20)
+				if(hole.Level < Hole.MAX_LEVEL)
 				{
 					has20 = false;
 					break;
@@ -536,7 +536,7 @@ namespace hole.battleroyalegame
 			CameraManager.Instance.SetDistance(Mathf.Lerp(13f, 175f, normalizedLevel), Mathf.Lerp(16f, 130f, normalizedLevel));
 
             // FX
-			UIManager.Instance.FloatingTextComponent.ShowLevelUp(_currentHole.CurrentSkinParameters.mainColor, level == 20);
+			UIManager.Instance.FloatingTextComponent.ShowLevelUp(_currentHole.CurrentSkinParameters.mainColor, level == Hole.MAX_LEVEL);
         }
 
 		// Getter for rewards

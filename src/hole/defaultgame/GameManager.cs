@@ -527,12 +527,12 @@ namespace hole.defaultgame
         {
             // Levels 1 to 20 map onto a ratio from 0 to 1. For example, level 10 gives 9/19, about
             // 0.47, so the camera distance values are about 89.7 and 69.9.
-            float ratio = ((float) (level - 1)) / 19f;
+            float ratio = (level - 1) / 19f;
             CameraManager.Instance.SetDistance(Mathf.Lerp(13, 175, ratio), Mathf.Lerp(16, 130, ratio));
 
             // Level 20 is the last level with a real XP threshold in XP_TABLE, so reaching it
             // counts toward the MaxSize achievement.
-            if (level == 20)
+            if (level == Hole.MAX_LEVEL)
             {
                 UIManager.Instance.FloatingTextComponent.ShowLevelUp(_currentHole.CurrentSkinParameters.mainColor, true);
                 AchievementManager.Instance.IncrementPersistentData(AchievementKeys.MaxSize, 1);

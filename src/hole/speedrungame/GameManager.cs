@@ -333,10 +333,10 @@ namespace hole.speedrungame
         public void OnHoleLevelUp(int level)
         {
             // Same camera distances as the Timer mode: level 1 to 20 maps onto 13..175 and 16..130.
-            float ratio = ((float) (level - 1)) / 19f;
+            float ratio = (level - 1) / 19f;
             CameraManager.Instance.SetDistance(Mathf.Lerp(13, 175, ratio), Mathf.Lerp(16, 130, ratio));
 
-            if (level == 20)
+            if (level == Hole.MAX_LEVEL)
             {
                 UIManager.Instance.FloatingTextComponent.ShowLevelUp(_currentHole.CurrentSkinParameters.mainColor, true);
                 AchievementManager.Instance.IncrementPersistentData(AchievementKeys.MaxSize, 1);
