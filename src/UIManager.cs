@@ -299,15 +299,15 @@ public class UIManager : MonoBehaviour
         if (currentKillText && Time.time - currentKillTimer > 0)
         {
             cumulatedKill = 0;
-            var oldKillerText = currentKillText;
+            var oldKillText = currentKillText;
             currentKillText = null;
-            oldKillerText.DOFade(0, 0.5f).OnComplete(() =>
+            oldKillText.DOFade(0, 0.5f).OnComplete(() =>
             {
                 // The pooled object may have been destroyed while the fade ran, so it is checked
                 // before being hidden.
-                if (oldKillerText && oldKillerText.gameObject)
+                if (oldKillText && oldKillText.gameObject)
                 {
-                    oldKillerText.gameObject.SetActive(false);
+                    oldKillText.gameObject.SetActive(false);
                 }
             });
         }
@@ -627,7 +627,7 @@ public class UIManager : MonoBehaviour
         Color endGamePositionColor = Color.white;
         int endGameFontSizePosition = 35;
         // Position keys are zero-based, so position 1 reads TXT_GAME_POSITION_0.
-        string endGamePaddingPosition = string.Format("TXT_GAME_POSITION_{0}", position - 1);
+        string endGamePositionKey = string.Format("TXT_GAME_POSITION_{0}", position - 1);
 
         // Podium places get their own color and a larger font, stepping down from 50 to 35. All
         // other places share the smallest style.
@@ -652,7 +652,7 @@ public class UIManager : MonoBehaviour
             endGameFontSizePosition = 35;
         }
 
-        references.textPosition.text = LocalizationManager.GetTranslation(endGamePaddingPosition);
+        references.textPosition.text = LocalizationManager.GetTranslation(endGamePositionKey);
         references.textPosition.color = endGamePositionColor;
         references.textPosition.fontSize = endGameFontSizePosition;
 

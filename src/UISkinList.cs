@@ -331,10 +331,8 @@ public class UISkinList : MonoBehaviour
             butt.interactable = false;
         }
         
-        // Despite the variable name, this holds a skinIndex used as the dictionary key; the real
-        // store ID comes from the parameters.
-        int storeID = GetSkinIndex(snap.CurrentIndex);
-        IAPManager.Instance.Purchase(_skinsDictionary[storeID].Parameters.storeID);
+        int skinIndex = GetSkinIndex(snap.CurrentIndex);
+        IAPManager.Instance.Purchase(_skinsDictionary[skinIndex].Parameters.storeID);
     }
 
     public void CALLBACK_BUTTON_TrySkin(ScrollSnap snap) {

@@ -378,25 +378,25 @@ namespace hole.battleroyalegame
 			// If local player is killer, increment kill count
 			if(killerHoleId == _currentHole.PlayerId)
 			{
-				// The counter shows the match's total kills, while _killCount tracks the streak.
-				_consecutiveKillCount++;
-				UIManager.Instance.KillCounterComponent.SetCount(_consecutiveKillCount);
+				// The counter shows the match's total kills.
+				_killCount++;
+				UIManager.Instance.KillCounterComponent.SetCount(_killCount);
 
 				// A kill within 5 s of the last one extends the streak; otherwise the streak
 				// restarts at 1. For example, kills at 2 s and 6 s make a streak of 2.
 				if(Time.time - _lastKillTime <= GAME_KILL_COOLDOWN)
 				{
-					_killCount++;
+					_consecutiveKillCount++;
 				}
 				else
 				{
 					// Reset
-					_killCount = 1;
+					_consecutiveKillCount = 1;
 				}
 
 				_lastKillTime = Time.time;
 
-                UIManager.Instance.FloatingTextComponent.ShowKill(victimHole.CurrentSkinParameters.mainColor, _killCount, 5 * victimHole.Level);
+                UIManager.Instance.FloatingTextComponent.ShowKill(victimHole.CurrentSkinParameters.mainColor, _consecutiveKillCount, 5 * victimHole.Level);
 			}
 
 			// Checked someone has kill you
