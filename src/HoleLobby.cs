@@ -44,7 +44,7 @@ public class HoleLobby : MonoBehaviour
         AdManager.Instance.ShowBanner(ShowBannerCallback);
     }
 
-    void ShowBannerCallback(float i)
+    void ShowBannerCallback(float height)
     {
         Debug.Log("ShowBanner complete");
     }

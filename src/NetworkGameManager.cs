@@ -68,20 +68,20 @@ public class NetworkGameManager : NetworkBehaviour
         int spawnIndex = UnityEngine.Random.Range(0, map.references.spawnPoints.Length);
         int maxPositions = map.references.spawnPoints[spawnIndex].references.spawnPosition.Length;
 
-        List<int> ints = new List<int>();
+        List<int> positionIndices = new List<int>();
         for (int i = 0; i < maxPositions; ++i)
         {
-            ints.Add(i);
+            positionIndices.Add(i);
         }
 
-        ints = FisherYatesRandom.Fisher_Yates_CardDeck_Shuffle<int>(ints);
+        positionIndices = FisherYatesRandom.Fisher_Yates_CardDeck_Shuffle<int>(positionIndices);
 
         // Rotation is one of 0, 90, 180 or 270 degrees, shared by all holes.
         int yRotation = 90 * UnityEngine.Random.Range(0, 4);
         int j = 0;
         foreach (Hole hole in BaseGameManager.Instance.CurrentHoles)
         {
-            hole.RpcGameStart(yRotation, spawnIndex, ints[j]);
+            hole.RpcGameStart(yRotation, spawnIndex, positionIndices[j]);
             ++j;
         }
         GameStart();

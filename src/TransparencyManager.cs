@@ -63,10 +63,10 @@ public class TransparencyManager : MonoBehaviour
         // length, ending at 0.8 of the way to the hole so objects at the hole are not hidden.
         Vector3 start = mainCamera.transform.position - dir;
         Vector3 end = mainCamera.transform.position + dir * 0.8f;
-        float distance2 = distance * 1.8f;
+        float rayLength = distance * 1.8f;
 
         Debug.DrawLine(start, end, Color.red);
-        RaycastHit[] hitInfos = Physics.RaycastAll(start, dir.normalized, distance2);
+        RaycastHit[] hitInfos = Physics.RaycastAll(start, dir.normalized, rayLength);
         if (hitInfos.Length > 0)
         {
             List<FallingObject> currentfallingObjectsCollided = new List<FallingObject>();

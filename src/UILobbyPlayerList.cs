@@ -31,18 +31,18 @@ public class UILobbyPlayerList : MonoBehaviour
 
     public UILobbyPlayer AddPlayer(HoleLobbyPlayer p)
     {
-        UILobbyPlayer eg = null;
+        UILobbyPlayer row = null;
         // The prefab is a scene object under the list, so clones share its parent and it must be
         // active to be seen.
-        eg = Instantiate(networkPlayerPrefab, networkPlayerPrefab.transform.parent);
-        eg.gameObject.SetActive(true);
+        row = Instantiate(networkPlayerPrefab, networkPlayerPrefab.transform.parent);
+        row.gameObject.SetActive(true);
 
         // The local row is moved to the top; for other players the slots label's parent is moved
         // to the end so it stays below every row.
         if (p.isLocalPlayer)
         {
-            eg.transform.SetAsFirstSibling();
-            (eg as UILobbyNetworkPlayer)._localPlayer = localPlayer;
+            row.transform.SetAsFirstSibling();
+            (row as UILobbyNetworkPlayer)._localPlayer = localPlayer;
             localPlayer.SetLobbyPlayer(p);
         }
         else
@@ -50,21 +50,21 @@ public class UILobbyPlayerList : MonoBehaviour
             remainingSlots.transform.parent.SetAsLastSibling();
         }
 
-        eg.SetLobbyPlayer(p);
-        _currentPlayers.Add(eg);
+        row.SetLobbyPlayer(p);
+        _currentPlayers.Add(row);
 
-        // Seven is the slot total used here: with 6 rows, sc is 1 and the singular text is used;
-        // with 7 or more, sc is 0 or negative and still takes the singular string.
-        int sc = 7 - _currentPlayers.Count;
-        if (sc < 2)
+        // Seven is the slot total used here: with 6 rows, slotsLeft is 1 and the singular text is
+        // used; with 7 or more, slotsLeft is 0 or negative and still takes the singular string.
+        int slotsLeft = 7 - _currentPlayers.Count;
+        if (slotsLeft < 2)
         {
-            remainingSlots.text = string.Format(LocalizationManager.GetTranslation("TXT_MULTI_REMAINING_SLOT"), sc);
+            remainingSlots.text = string.Format(LocalizationManager.GetTranslation("TXT_MULTI_REMAINING_SLOT"), slotsLeft);
         }
         else
         {
-            remainingSlots.text = string.Format(LocalizationManager.GetTranslation("TXT_MULTI_REMAINING_SLOTS"), sc);
+            remainingSlots.text = string.Format(LocalizationManager.GetTranslation("TXT_MULTI_REMAINING_SLOTS"), slotsLeft);
         }
-        return eg;
+        return row;
     }
 
     /// <summary>

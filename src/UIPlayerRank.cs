@@ -44,7 +44,7 @@ public class UIPlayerRank : MonoBehaviour
                     minusXp = PlayerManager.Instance.RankInfos[i - 1].requiredXp;
 
                 references.xpText.text = string.Format("{0} / {1}", (totalXp - minusXp), (pri.requiredXp - minusXp));
-                references.xpBar.fillAmount = (float)(totalXp - minusXp) / (float)(pri.requiredXp - minusXp);
+                references.xpBar.fillAmount = (float)(totalXp - minusXp) / (pri.requiredXp - minusXp);
                 references.xpBar.color = pri.barColor;
                 references.medalImage.sprite = pri.medal;
                 return;
@@ -52,12 +52,12 @@ public class UIPlayerRank : MonoBehaviour
         }
         // Reached when totalXp meets every threshold or the loop broke at the last entry. An empty
         // RankInfos would throw here.
-        PlayerManager.PlayerRankInfos pri2 = PlayerManager.Instance.RankInfos[PlayerManager.Instance.RankInfos.Length - 1];
+        PlayerManager.PlayerRankInfos lastRankInfos = PlayerManager.Instance.RankInfos[PlayerManager.Instance.RankInfos.Length - 1];
 
         references.xpText.text = "MAX";
         references.xpBar.fillAmount = 1f;
-        references.xpBar.color = pri2.barColor;
-        references.medalImage.sprite = pri2.medal;
+        references.xpBar.color = lastRankInfos.barColor;
+        references.medalImage.sprite = lastRankInfos.medal;
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public class UIPlayerRank : MonoBehaviour
 
                 // A fill lower than the current one means the bar wrapped into a new rank. The bar
                 // fills to 1, then the popup shows and it refills from the new segment's start.
-                float nextFillAmount = Mathf.Clamp01((float)(totalXp - minusXp) / (float)(pri.requiredXp - minusXp));
+                float nextFillAmount = Mathf.Clamp01((float)(totalXp - minusXp) / (pri.requiredXp - minusXp));
                 
                 if (nextFillAmount < references.xpBar.fillAmount)
                 {
@@ -126,7 +126,7 @@ public class UIPlayerRank : MonoBehaviour
                 return;
             }
         }
-        PlayerManager.PlayerRankInfos pri2 = PlayerManager.Instance.RankInfos[PlayerManager.Instance.RankInfos.Length - 1];
+        PlayerManager.PlayerRankInfos lastRankInfos = PlayerManager.Instance.RankInfos[PlayerManager.Instance.RankInfos.Length - 1];
 
         references.xpText.text = "MAX";
         // The medal is replaced below before the fill ends, so the popup takes the old one now.
@@ -137,7 +137,7 @@ public class UIPlayerRank : MonoBehaviour
         {
             references.xpBar.DOFillAmount(1f, 0.3f).OnComplete(() =>
             {
-                ShowRankUp(oldMedal, pri2.medal);
+                ShowRankUp(oldMedal, lastRankInfos.medal);
 
                 AnalyticsManager.LogRankUnlocked(PlayerManager.Instance.RankInfos.Length - 1);
             });
@@ -146,8 +146,8 @@ public class UIPlayerRank : MonoBehaviour
         {
             references.xpBar.DOFillAmount(1f, 0.3f);
         }
-        references.xpBar.color = pri2.barColor;
-        references.medalImage.sprite = pri2.medal;
+        references.xpBar.color = lastRankInfos.barColor;
+        references.medalImage.sprite = lastRankInfos.medal;
     }
 
     /// <summary>

@@ -41,10 +41,10 @@ public class UIRealTimeRankingElement : MonoBehaviour
         contentTransform.anchoredPosition = new Vector3(Mathf.Lerp(-30f, -60f, offsetPercent), 0f, 0f);
     }
 
-    public void SetBarColor(Color c1, Color c2)
+    public void SetBarColor(Color textColor, Color backgroundColor)
     {
-        scoreText.color = c1;
-        backgroundImage.color = c2;
+        scoreText.color = textColor;
+        backgroundImage.color = backgroundColor;
     }
 
     /// <summary>

@@ -70,12 +70,12 @@ namespace UnityEngine
         static List<Behaviour> Live() { return Behaviours.Where(b => b.awoken && !b.destroyed && !b.gameObject.IsAsset).ToList(); }
         static IEnumerable<Behaviour> Running() { return Live().Where(b => b.started && !b.destroyed && b.isActiveAndEnabled); }
 
-        static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int argCount)
         {
             if (_methods.TryGetValue((type, name), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == argCount);
             return _methods[(type, name)] = m;
         }
 
